@@ -117,7 +117,7 @@ namespace EndFaceData5
             int loc = name.LastIndexOf("\\");
             getCopySrcRet = name.Substring(loc + 1);
             // build copy src
-            getCopySrcRet = My.MyProject.Computer.FileSystem.CurrentDirectory.ToString() + CopySrcDir + getCopySrcRet;
+            getCopySrcRet = My.MyProject.Computer.FileSystem.CurrentDirectory.ToString() + "\\" + CopySrcDir + getCopySrcRet;
             return getCopySrcRet;
         }
 
@@ -162,7 +162,7 @@ namespace EndFaceData5
                 else
                 {
                     p_filename = AppFileDir + p_filename;
-                    if (!My.MyProject.Computer.FileSystem.FileExists(p_filename))
+                    if (!My.MyProject.Computer.FileSystem.GetFileInfo(p_filename).Exists)
                     {
                         TextBox1.Text = TextBox1.Text + "-X";
                         copyit = true;
