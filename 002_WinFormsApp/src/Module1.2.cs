@@ -93,37 +93,37 @@ using System.Runtime.ConstrainedExecution;
 
         internal static void ResetExitCounter()
         {
-            azq = 0;
+            ProgressCount = 0;
         }
 
         internal static void ResetExitGuard()
         {
-            azg = 0;
+            ProgressIndex = 0;
         }
 
         internal static void ResetStartupFlag()
         {
-            azl = false;
+            IsProgressActive = false;
         }
 
         internal static void ResetMainProgressState()
         {
-            azt = f.Progress.State.Uninitialized;
+            CurrentProgressState = App.Progress.State.Uninitialized;
         }
 
         internal static void ResetUnloadProgressState()
         {
-            azo = f.Progress.State.Uninitialized;
+            PreviousProgressState = App.Progress.State.Uninitialized;
         }
 
         internal static void ResetLoadProgressState()
         {
-            azw = f.Progress.State.Uninitialized;
+            NextProgressState = App.Progress.State.Uninitialized;
         }
 
         internal static void ResetRegisterProgressState()
         {
-            azj = f.Progress.State.Uninitialized;
+            LastProgressState = App.Progress.State.Uninitialized;
         }
 
         internal static void ReportInitFailure(f.LanguageSupport* self)
@@ -165,9 +165,9 @@ using System.Runtime.ConstrainedExecution;
         [PrePrepareMethod]
         internal static void OnAppDomainUnload(object source, EventArgs arguments)
         {
-            // azg acts as a once-only gate, so repeated unload events run the exit callback at
-            // most once, and only after azq has been set.
-            if (azq != 0 && Interlocked.Exchange(ref azg, 1) == 0)
+            // ProgressIndex acts as a once-only gate, so repeated unload events run the exit callback at
+            // most once, and only after ProgressCount has been set.
+            if (ProgressCount != 0 && Interlocked.Exchange(ref ProgressIndex, 1) == 0)
             {
                 // The last module to leave is the one that brings the shared count bab down to
                 // zero, and only that one runs dze.

@@ -549,7 +549,7 @@ internal partial class Module1
 		{
 			_invalid_parameter_noinfo();
 		}
-		emg((_Iterator_base_aux*)self, _Pvector);
+		SetIteratorContainer((_Iterator_base_aux*)self, _Pvector);
 		*(int*)((nint)self + 4) = (int)_Ptr;
 		return self;
 	}
@@ -562,7 +562,7 @@ internal partial class Module1
 
 	internal unsafe static avb* InitIteratorBaseTag(avb* self)
 	{
-		emf((_Iterator_base_aux*)self);
+		InitIteratorAux((_Iterator_base_aux*)self);
 		return self;
 	}
 
@@ -692,7 +692,7 @@ internal partial class Module1
 		int moved = 0;
 		while (moved < count)
 		{
-			eiz((d.Buffer30*)((nint)self + 8 + target * 30), (sbyte*)((nint)self + 8 + source * 30));
+			strcpy_s((d.Buffer30*)((nint)self + 8 + target * 30), (sbyte*)((nint)self + 8 + source * 30));
 			*(int*)((nint)self + 608 + target * 4) = *(int*)((nint)self + 608 + source * 4);
 			*(int*)((nint)self + 688 + target * 4) = *(int*)((nint)self + 688 + source * 4);
 			*(double*)((nint)self + 768 + target * 8) = *(double*)((nint)self + 768 + source * 8);
@@ -723,7 +723,7 @@ internal partial class Module1
 		// Caps modal popups. Only the first 16 calls show a box; later calls return silently.
 		if (MsgCounter <= 15)
 		{
-			MessageBox.Show(new string(MessageX), "Message", MessageBoxButtons.OK);
+			System.Windows.Forms.MessageBox.Show(new string(MessageX), "Message", MessageBoxButtons.OK);
 			MsgCounter++;
 		}
 	}
@@ -740,7 +740,7 @@ internal partial class Module1
 		else
 		{
 			MsgCounter++;
-			if (MessageBox.Show(new string(MessageX), "Message", MessageBoxButtons.OKCancel) == DialogResult.OK)
+			if (System.Windows.Forms.MessageBox.Show(new string(MessageX), "Message", MessageBoxButtons.OKCancel) == DialogResult.OK)
 			{
 				result = true;
 			}
@@ -766,7 +766,7 @@ internal partial class Module1
 		else
 		{
 			MsgCounter++;
-			if (MessageBox.Show(MessageX, "Message", MessageBoxButtons.OKCancel) == DialogResult.OK)
+			if (System.Windows.Forms.MessageBox.Show(MessageX, "Message", MessageBoxButtons.OKCancel) == DialogResult.OK)
 			{
 				result = true;
 			}

@@ -249,5 +249,21 @@ namespace WinFormsApp
         private ColumnHeader DiaHigh;
         private ColumnHeader DiaLow;
         private System.ComponentModel.Container components = null;
+
+        private void init()
+        {
+        }
+
+        private void refresh()
+        {
+        }
+
+        private void analyse_all()
+        {
+        }
+
+        private void but_ChkSel_Click(object sender, EventArgs e)
+        {
+        }
     }
 }

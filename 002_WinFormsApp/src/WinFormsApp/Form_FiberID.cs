@@ -202,5 +202,13 @@ namespace WinFormsApp
 		    // Closing a modal dialog leaves DialogResult as Cancel.
 		    this.Close();
 		}
-	}
+
+        private void Form_FiberID_Load(object sender, EventArgs e)
+        {
+        }
+
+        private void but_OK_Click(object sender, EventArgs e)
+        {
+        }
+    }
 }

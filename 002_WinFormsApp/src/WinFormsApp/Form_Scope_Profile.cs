@@ -486,5 +486,25 @@ namespace WinFormsApp
             // depending on the decimal separator.
             txt_hori_stretch.Text = hori_stretch_buffer.ToString();
         }
+
+        private void FormLoadInit()
+        {
+        }
+
+        private void but_OK_Click(object sender, EventArgs e)
+        {
+        }
+
+        private void but_add_Click(object sender, EventArgs e)
+        {
+        }
+
+        private void but_del_Click(object sender, EventArgs e)
+        {
+        }
+
+        private void but_Export_Click(object sender, EventArgs e)
+        {
+        }
     }
 }

@@ -429,5 +429,9 @@ namespace WinFormsApp
         {
 
         }
+
+        private void Frm_Init(ComboBox first)
+        {
+        }
     }
 }

@@ -900,5 +900,45 @@ namespace WinFormsApp
             else
                 base.Dispose(false);
         }
+
+        public Load_Video()
+        {
+            InitializeComponent();
+            Enable_play_buttons(false);
+        }
+
+        private void open_video()
+        {
+        }
+
+        private void playVideoFrame()
+        {
+        }
+
+        private bool gotoFrame(double n)
+        {
+            return false;
+        }
+
+        private bool advanceFrame(int n)
+        {
+            return false;
+        }
+
+        private void resume_video()
+        {
+        }
+
+        private void release_capture()
+        {
+        }
+
+        private void but_snap_shot_clicked()
+        {
+        }
+
+        private void Load_Video_FormClosing(object sender, FormClosingEventArgs e)
+        {
+        }
     } /* end of class Load_Video */
 }

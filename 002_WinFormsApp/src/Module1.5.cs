@@ -1,0 +1,263 @@
+using System;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+
+internal unsafe partial class Module1
+{
+	// The current image and the working images made to its size.
+	internal static _IplImage* src, edge, msk, edge_sp, color_dst, c_dst2;
+	// The camera frame, its copy for analysis and the Laplacian buffer of ComputeFocusScore.
+	internal static _IplImage* src_cam, src_cam_m, camFocus;
+	internal static CvMemStorage* storage;
+	internal static CvSeq* lines;
+	internal static CvCapture* camCapture;
+	// The video that Load_Video plays, its sliders (0 to 10, 5 leaves a frame as it is) and
+	// whether its frames can be sought.
+	internal static IntPtr capture;
+	internal static int vid_brightness = 5, vid_contrast = 5;
+	internal static bool fast_ok;
+	internal static int src_old_width, src_old_height;
+	internal static int hist_size_HR = 256;
+	internal static int MsgCounter;
+	internal static double dpiScaleX = 1.0, dpiScaleY = 1.0;
+	internal static double CamSharpTotal, CamSharpMax;
+	internal static bool use_Camone, SnapShot_Triggered;
+	internal static int devCount;
+	internal static int focus_defect_type = 1;
+	// The line defects: the ones found, those of the fiber, and the reference line.
+	internal static int Ln_Ctr, Ln_CtrM, show_line_n, show_line_m;
+	internal static bool Ln_Save = true;
+	internal static float dbg_bright;
+	internal static LnRef lineRef;
+	internal static LnTriangle* ln_Tris = (LnTriangle*)Marshal.AllocHGlobal(FiberResult.MaxLines * sizeof(LnTriangle));
+	internal static LnTriangle* ln_TrisM = (LnTriangle*)Marshal.AllocHGlobal(FiberResult.MaxLines * sizeof(LnTriangle));
+
+	/// <summary>
+	/// Opens the form named by the first argument, or Form_Setup2.
+	/// </summary>
+	[STAThread]
+	internal static void Main(string[] args)
+	{
+		Application.Run((Form)Activator.CreateInstance(Type.GetType("WinFormsApp." + (args.Length > 0 ? args[0] : "Form_Setup2"), true)));
+	}
+
+	internal static sbyte* sys2chr(string text)
+	{
+		return (sbyte*)Marshal.StringToHGlobalAnsi(text);
+	}
+
+	/// <summary>
+	/// Loads the file into src as an 8-bit grey image cut to an even width and height; -1 when
+	/// the file cannot be read.
+	/// </summary>
+	internal static int load_src_image_even(sbyte* filename)
+	{
+		_IplImage* image = cvLoadImage(filename, 0);
+		if (image == null)
+			return -1;
+		int width = image->width & ~1, height = image->height & ~1;
+		if (width != image->width || height != image->height)
+		{
+			cvSetImageROI(image, cvRect(0, 0, width, height));
+			_IplImage* even = cvCreateImage(cvSize(width, height), 8, 1);
+			cvCopy(image, even, null);
+			cvReleaseImage(&image);
+			image = even;
+		}
+		_IplImage* old = src;
+		cvReleaseImage(&old);
+		src = image;
+		return 0;
+	}
+
+	internal static void release_images_after_src()
+	{
+		_IplImage* image;
+		image = edge; cvReleaseImage(&image);
+		image = color_dst; cvReleaseImage(&image);
+		image = c_dst2; cvReleaseImage(&image);
+		image = msk; cvReleaseImage(&image);
+		image = edge_sp; cvReleaseImage(&image);
+		edge = color_dst = c_dst2 = msk = edge_sp = null;
+	}
+
+	/// <summary>
+	/// Draws the picture to show into color_dst: the source when sh_src is set, else black.
+	/// </summary>
+	internal static void show_image_src(sbyte sh_src, sbyte sh_spot, sbyte sh_scratch, sbyte sh_fiber, sbyte sh_fiber2, int sampleN)
+	{
+		if (sh_src != 0)
+			cvCvtColor(src, color_dst, 8);
+		else
+			cvSetZero(color_dst);
+	}
+
+	/// <summary>The base of every analysis method's run: the methods hold no steps of their own.</summary>
+	internal static void eth(MethodN* self)
+	{
+	}
+
+	/// <summary>The offset for three or more edges: towards the strongest one.</summary>
+	internal static int ejv(FocusLList* a)
+	{
+		return GetPeakFocusOffset(a, FindMaxFocusIndex(a));
+	}
+
+	/// <summary>The motor position of edge i; 0 outside the list.</summary>
+	internal static int ejw(FocusLList* a, int i)
+	{
+		return i < 0 || i >= a->eCount ? 0 : a->ePosition[i];
+	}
+
+	/// <summary>The focus value of edge i.</summary>
+	internal static int ejx(FocusLList* a, int i)
+	{
+		return a->eFocusValue[i];
+	}
+
+	/// <summary>The side of the current position that edge i lies on: -1 below, 1 above, 0 at it.</summary>
+	internal static int ekd(FocusLList* a, int i)
+	{
+		return Math.Sign(ejw(a, i) - ejw(a, a->index));
+	}
+
+	/// <summary>A line defect's type is its width in pixels; -1 when no type is that wide.</summary>
+	internal static int elz(Ln_Defect_Type* a, LnPair pair, FiberResult* result)
+	{
+		double dx = (pair.right.x1 + pair.right.x2 - pair.left.x1 - pair.left.x2) / 2;
+		double dy = (pair.right.y1 + pair.right.y2 - pair.left.y1 - pair.left.y2) / 2;
+		int width = (int)Math.Sqrt(dx * dx + dy * dy);
+		return width < result->m_LnCount ? width : -1;
+	}
+
+	internal static void fbe(Scope* self)
+	{
+		*self = default(Scope);
+	}
+
+	/// <summary>The line at distance rho + err along the normal angle theta, running along barTheta.</summary>
+	internal static void Ln_polar_to_line(double rho, double err, double theta, double barTheta, LnLine* line)
+	{
+		double x = (rho + err) * Math.Cos(theta), y = (rho + err) * Math.Sin(theta);
+		double dx = 1000 * Math.Cos(barTheta), dy = 1000 * Math.Sin(barTheta);
+		line->x1 = x - dx; line->y1 = y - dy;
+		line->x2 = x + dx; line->y2 = y + dy;
+	}
+
+	internal static void LnRef_Set(LnLine line)
+	{
+		double dx = line.x2 - line.x1, dy = line.y2 - line.y1, length = Math.Sqrt(dx * dx + dy * dy);
+		lineRef.line = line;
+		lineRef.nx = length > 0 ? -dy / length : 0;
+		lineRef.ny = length > 0 ? dx / length : 0;
+	}
+
+	internal static LnLine ln_shift_line(LnRef lineRef, int offset)
+	{
+		LnLine line = lineRef.line;
+		line.x1 += offset * lineRef.nx; line.x2 += offset * lineRef.nx;
+		line.y1 += offset * lineRef.ny; line.y2 += offset * lineRef.ny;
+		return line;
+	}
+
+	/// <summary>Calls visit with the grey value of each pixel of src on the line; returns their count.</summary>
+	static int ln_walk(LnLine line, Action<double> visit)
+	{
+		int steps = (int)Math.Max(Math.Abs(line.x2 - line.x1), Math.Abs(line.y2 - line.y1)), count = 0;
+		for (int i = 0; i <= steps; i++)
+		{
+			int x = (int)Math.Round(line.x1 + (line.x2 - line.x1) * i / Math.Max(steps, 1));
+			int y = (int)Math.Round(line.y1 + (line.y2 - line.y1) * i / Math.Max(steps, 1));
+			if (x < 0 || y < 0 || x >= src->width || y >= src->height)
+				continue;
+			visit(((byte*)src->imageData)[y * src->widthStep + x]);
+			count++;
+		}
+		return count;
+	}
+
+	internal static float ln_raw_mean(LnLine line)
+	{
+		double sum = 0;
+		int count = ln_walk(line, v => sum += v);
+		return count == 0 ? 0f : (float)(sum / count);
+	}
+
+	/// <summary>The share of the line's pixels darker than the threshold.</summary>
+	internal static double ln_dark_score(LnLine line, int ln_threshold)
+	{
+		int dark = 0;
+		int count = ln_walk(line, v => { if (v < ln_threshold) dark++; });
+		return count == 0 ? 0.0 : (double)dark / count;
+	}
+
+	/// <summary>
+	/// Steps out from the reference line towards the sign of skip, at most |skip| pixels, to the
+	/// first line whose mean falls more than width_max below mean; returns that distance.
+	/// </summary>
+	internal static int ln_find_width_bright(LnRef lineRef, float mean, float width_max, int skip)
+	{
+		int i;
+		for (i = 1; i < Math.Abs(skip); i++)
+		{
+			if (ln_raw_mean(ln_shift_line(lineRef, Math.Sign(skip) * i)) < mean - width_max)
+				break;
+		}
+		return i;
+	}
+
+	static void ln_save_tri(LnTriangle* list, ref int counter, LnLine right_line, LnLine left_line, LnRef lineRef)
+	{
+		if (counter >= FiberResult.MaxLines)
+			return;
+		LnTriangle* t = list + counter++;
+		t->edgeTheta = Math.Atan2(lineRef.ny, lineRef.nx);
+		t->edgeRho = lineRef.line.x1 * lineRef.nx + lineRef.line.y1 * lineRef.ny;
+		t->barTheta = t->edgeTheta + Math.PI / 2;
+		t->ink1 = right_line;
+		t->ink2 = lineRef.line;
+		t->ink3 = left_line;
+	}
+
+	internal static void Ln_Save_Tri_Lines_M(int mm, LnLine right_line, LnLine left_line, LnRef lineRef, int right_offset, int left_offset)
+	{
+		ln_save_tri(ln_TrisM, ref Ln_CtrM, right_line, left_line, lineRef);
+		ln_TrisM[Ln_CtrM - 1].edgeErr1 = right_offset;
+		ln_TrisM[Ln_CtrM - 1].edgeErr3 = left_offset;
+	}
+
+	internal static void Ln_Save_Tri_Lines(LnLine right_line, LnLine left_line, LnRef lineRef, int right_offset, int left_offset)
+	{
+		ln_save_tri(ln_Tris, ref Ln_Ctr, right_line, left_line, lineRef);
+		ln_Tris[Ln_Ctr - 1].edgeErr1 = right_offset;
+		ln_Tris[Ln_Ctr - 1].edgeErr3 = left_offset;
+	}
+
+	/// <summary>Outlines the box between the two lines in color_dst, in green.</summary>
+	internal static void ln_draw_line_box(LnLine right_line, LnLine left_line)
+	{
+		if (color_dst == null)
+			return;
+		CvScalar green = cvScalar(0, 255, 0, 0);
+		cvLine(color_dst, cvPoint((int)right_line.x1, (int)right_line.y1), cvPoint((int)right_line.x2, (int)right_line.y2), green, 1, 8, 0);
+		cvLine(color_dst, cvPoint((int)left_line.x1, (int)left_line.y1), cvPoint((int)left_line.x2, (int)left_line.y2), green, 1, 8, 0);
+		cvLine(color_dst, cvPoint((int)right_line.x1, (int)right_line.y1), cvPoint((int)left_line.x1, (int)left_line.y1), green, 1, 8, 0);
+		cvLine(color_dst, cvPoint((int)right_line.x2, (int)right_line.y2), cvPoint((int)left_line.x2, (int)left_line.y2), green, 1, 8, 0);
+	}
+
+	internal static void Ln_Copy(LnTriangle ln_Tri, LnPair* pair)
+	{
+		pair->left = ln_Tri.ink1;
+		pair->right = ln_Tri.ink3;
+	}
+
+	internal static void Ln_Copy(LnPair* pair, int* cnt)
+	{
+		Ln_Copy(ln_TrisM, Ln_CtrM, pair, cnt);
+	}
+
+	internal static int ejg(FocusAnalysis* a)
+	{
+		return 0;
+	}
+}
