@@ -17,7 +17,8 @@ public class StartTests
 			Application.Idle -= idle;
 			shown = Application.OpenForms.Cast<Form>().Last();
 			try { check(shown); } catch (Exception x) { failure = x; }
-			shown.Close();
+			if (!shown.IsDisposed)
+				shown.Close();
 		};
 		Application.Idle += idle;
 		Module1.Main(args);

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
@@ -31,6 +33,11 @@ internal unsafe partial class Module1
 	internal static LnRef lineRef;
 	internal static LnTriangle* ln_Tris = (LnTriangle*)Marshal.AllocHGlobal(FiberResult.MaxLines * sizeof(LnTriangle));
 	internal static LnTriangle* ln_TrisM = (LnTriangle*)Marshal.AllocHGlobal(FiberResult.MaxLines * sizeof(LnTriangle));
+	// The system configuration, read at start from the file beside the program.
+	internal static Sys_Cnfg* Sys = (Sys_Cnfg*)Marshal.AllocHGlobal(sizeof(Sys_Cnfg));
+	internal static string SysCnfgFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SysConfig.txt");
+	static readonly string[] sys_numbers = { "fiberID_DTime", "barcode4PASS", "barcode4FAIL", "discard_fail" };
+	internal static readonly string[] sys_texts = { "barcode_printer", "BatchDir", "Batch2Dir", "ImageDir", "ExpDir", "VideoDir", "NewBatchSerial", "RecentBatchSerial" };
 
 	/// <summary>
 	/// Opens the form named by the first argument, or Form_Setup2.
@@ -38,7 +45,76 @@ internal unsafe partial class Module1
 	[STAThread]
 	internal static void Main(string[] args)
 	{
+		read_sys_cnfg();
 		Application.Run((Form)Activator.CreateInstance(Type.GetType("WinFormsApp." + (args.Length > 0 ? args[0] : "Form_Setup2"), true)));
+	}
+
+	internal static int* sys_number(string key)
+	{
+		return &Sys->fiberID_DTime + Array.IndexOf(sys_numbers, key);
+	}
+
+	internal static sbyte* sys_text(string key)
+	{
+		switch (key)
+		{
+			case "barcode_printer": return Sys->barcode_printer;
+			case "BatchDir": return Sys->BatchDir;
+			case "Batch2Dir": return Sys->Batch2Dir;
+			case "ImageDir": return Sys->ImageDir;
+			case "ExpDir": return Sys->ExpDir;
+			case "VideoDir": return Sys->VideoDir;
+			case "NewBatchSerial": return Sys->NewBatchSerial;
+			default: return Sys->RecentBatchSerial;
+		}
+	}
+
+	internal static void set_sys_text(string key, string value)
+	{
+		int size = key == "RecentBatchSerial" ? 5 * Sys_Cnfg.PathLength : Sys_Cnfg.PathLength;
+		byte[] bytes = System.Text.Encoding.Default.GetBytes(value);
+		int length = Math.Min(bytes.Length, size - 1);
+		Marshal.Copy(bytes, 0, (IntPtr)sys_text(key), length);
+		sys_text(key)[length] = 0;
+	}
+
+	/// <summary>
+	/// Reads the configuration file, one "key=value" line a value. A value the file lacks keeps
+	/// its default (0, no text, and folders beside the program for the directories), and a
+	/// number that is not one reads as 0.
+	/// </summary>
+	internal static void read_sys_cnfg()
+	{
+		*Sys = default(Sys_Cnfg);
+		var values = new Dictionary<string, string>();
+		if (File.Exists(SysCnfgFile))
+		{
+			foreach (string line in File.ReadAllLines(SysCnfgFile))
+			{
+				int eq = line.IndexOf('=');
+				if (eq > 0)
+					values[line.Substring(0, eq)] = line.Substring(eq + 1);
+			}
+		}
+		string value;
+		foreach (string key in sys_numbers)
+			*sys_number(key) = values.TryGetValue(key, out value) ? GetIntVal(value) : 0;
+		foreach (string key in sys_texts)
+		{
+			if (!values.TryGetValue(key, out value))
+				value = key.EndsWith("Dir") ? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, key.Substring(0, key.Length - 3)) : "";
+			set_sys_text(key, value);
+		}
+	}
+
+	internal static void write_sys_cnfg()
+	{
+		var lines = new List<string>();
+		foreach (string key in sys_numbers)
+			lines.Add(key + "=" + *sys_number(key));
+		foreach (string key in sys_texts)
+			lines.Add(key + "=" + new string(sys_text(key)));
+		File.WriteAllLines(SysCnfgFile, lines);
 	}
 
 	internal static sbyte* sys2chr(string text)

@@ -38,14 +38,15 @@ internal unsafe struct Scope_Profile
 }
 
 /// <summary>The system configuration; its output file handle sits at 20.</summary>
-[StructLayout(LayoutKind.Explicit, Size = 1928)]
+[StructLayout(LayoutKind.Explicit, Size = 3228)]
 internal unsafe struct Sys_Cnfg
 {
 	internal const int PathLength = 260;
+	// Fiber ID format: 0 batch id + serial, 1 snapshot date and time.
 	[FieldOffset(0)] public int fiberID_DTime;
-	[FieldOffset(4)] public byte barcode4PASS;
-	[FieldOffset(5)] public byte barcode4FAIL;
-	[FieldOffset(6)] public byte discard_fail;
+	[FieldOffset(4)] public int barcode4PASS;
+	[FieldOffset(8)] public int barcode4FAIL;
+	[FieldOffset(12)] public int discard_fail;
 	[FieldOffset(20)] public std.FileHandle file;
 	[FieldOffset(108)] public fixed sbyte barcode_printer[PathLength];
 	[FieldOffset(368)] public fixed sbyte BatchDir[PathLength];
@@ -54,6 +55,8 @@ internal unsafe struct Sys_Cnfg
 	[FieldOffset(1148)] public fixed sbyte ExpDir[PathLength];
 	[FieldOffset(1408)] public fixed sbyte VideoDir[PathLength];
 	[FieldOffset(1668)] public fixed sbyte NewBatchSerial[PathLength];
+	// The recent batch files, separated by '|'.
+	[FieldOffset(1928)] public fixed sbyte RecentBatchSerial[5 * PathLength];
 }
 
 /// <summary>Three motors: speeds, micro steps, directions, step delays, then the positions at 64.</summary>

@@ -203,12 +203,25 @@ namespace WinFormsApp
 		    this.Close();
 		}
 
-        private void Form_FiberID_Load(object sender, EventArgs e)
-        {
-        }
+		private unsafe void Form_FiberID_Load(object sender, EventArgs e)
+		{
+			rad_fiberID_DTime.Checked = Module1.Sys->fiberID_DTime != 0;
+			rad_fiberID_BSerial.Checked = Module1.Sys->fiberID_DTime == 0;
+			chk_barcode4PASS.Checked = Module1.Sys->barcode4PASS != 0;
+			chk_barcode4FAIL.Checked = Module1.Sys->barcode4FAIL != 0;
+			chk_discard_fail.Checked = Module1.Sys->discard_fail != 0;
+			txb_barcode_printer.Text = new string(Module1.Sys->barcode_printer);
+		}
 
-        private void but_OK_Click(object sender, EventArgs e)
-        {
-        }
-    }
+		private unsafe void but_OK_Click(object sender, EventArgs e)
+		{
+			Module1.Sys->fiberID_DTime = rad_fiberID_DTime.Checked ? 1 : 0;
+			Module1.Sys->barcode4PASS = chk_barcode4PASS.Checked ? 1 : 0;
+			Module1.Sys->barcode4FAIL = chk_barcode4FAIL.Checked ? 1 : 0;
+			Module1.Sys->discard_fail = chk_discard_fail.Checked ? 1 : 0;
+			Module1.write_sys_cnfg();
+			this.DialogResult = DialogResult.OK;
+			this.Close();
+		}
+	}
 }

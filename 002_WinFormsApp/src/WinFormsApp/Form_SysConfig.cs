@@ -430,8 +430,26 @@ namespace WinFormsApp
 
         }
 
-        private void Frm_Init(ComboBox first)
+        /// <summary>
+        /// Fills each combo box with its entries from the configuration (the recent batch files
+        /// are several) and selects the current one, the first; cbx takes the focus.
+        /// </summary>
+        private unsafe void Frm_Init(ComboBox cbx)
         {
+            ComboBox[] boxes = { cbx_BatchDir, cbx_Batch2Dir, cbx_ImageDir, cbx_ExpDir, cbx_VideoDir, cbx_NewBatchSerial, cbx_RecentBatchSerial };
+            string[] keys = { "BatchDir", "Batch2Dir", "ImageDir", "ExpDir", "VideoDir", "NewBatchSerial", "RecentBatchSerial" };
+            for (int i = 0; i < boxes.Length; i++)
+            {
+                boxes[i].Items.Clear();
+                foreach (string entry in new string(Module1.sys_text(keys[i])).Split('|'))
+                {
+                    if (entry.Length > 0)
+                        boxes[i].Items.Add(entry);
+                }
+                if (boxes[i].Items.Count > 0)
+                    boxes[i].SelectedIndex = 0;
+            }
+            ActiveControl = cbx;
         }
     }
 }
