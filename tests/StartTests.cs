@@ -27,6 +27,24 @@ public class StartTests
 			throw failure;
 	}
 
+	// Answers the next file dialog that opens with this file name and its Save or Open button.
+	// The file's folder should hold no images: Mono's dialog can hang closing while it makes
+	// thumbnails.
+	internal static void AcceptFileDialog(string fileName)
+	{
+		EventHandler idle = null;
+		idle = (s, e) =>
+		{
+			Form dialog = Application.OpenForms.Cast<Form>().Last();
+			if (!dialog.GetType().FullName.Contains("DialogForm"))
+				return;
+			Application.Idle -= idle;
+			dialog.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = fileName;
+			dialog.Controls.OfType<Button>().First(b => b.Text == "Save" || b.Text == "Open").PerformClick();
+		};
+		Application.Idle += idle;
+	}
+
 	internal static T Find<T>(Control parent, string name) where T : Control =>
 		(T)parent.Controls.Find(name, true).Single();
 

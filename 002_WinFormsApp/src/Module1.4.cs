@@ -226,17 +226,17 @@ internal partial class Module1
 	{
 		string text = null;
 		text = "SC" + w + "x" + h + new string(suffix);
-		*(int*)self = (int)sys2chr(text);
-		*(int*)((nint)self + 4) = (int)sys2chr(text + ".png");
-		*(int*)((nint)self + 8) = w;
-		*(int*)((nint)self + 12) = h;
-		*(int*)((nint)self + 16) = 125;
-		*(int*)((nint)self + 20) = 125;
-		*(int*)((nint)self + 24) = 320;
-		*(int*)((nint)self + 28) = 200;
-		*(int*)((nint)self + 32) = 320;
-		*(int*)((nint)self + 36) = 200;
-		*(int*)((nint)self + 40) = 2;
+		self->name = sys2chr(text);
+		self->image = sys2chr(text + ".png");
+		self->width = w;
+		self->height = h;
+		self->geometry[0] = 125;
+		self->geometry[1] = 125;
+		self->geometry[2] = 320;
+		self->geometry[3] = 200;
+		self->geometry[4] = 320;
+		self->geometry[5] = 200;
+		self->geometry[6] = 2;
 		int result = 0;
 		return result;
 	}

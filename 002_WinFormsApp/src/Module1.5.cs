@@ -69,13 +69,18 @@ internal unsafe partial class Module1
 		}
 	}
 
-	internal static void set_sys_text(string key, string value)
+	/// <summary>Copies the text into the buffer of size bytes, cut to fit.</summary>
+	internal static void str2buf(sbyte* dest, int size, string value)
 	{
-		int size = key == "RecentBatchSerial" ? 5 * Sys_Cnfg.PathLength : Sys_Cnfg.PathLength;
 		byte[] bytes = System.Text.Encoding.Default.GetBytes(value);
 		int length = Math.Min(bytes.Length, size - 1);
-		Marshal.Copy(bytes, 0, (IntPtr)sys_text(key), length);
-		sys_text(key)[length] = 0;
+		Marshal.Copy(bytes, 0, (IntPtr)dest, length);
+		dest[length] = 0;
+	}
+
+	internal static void set_sys_text(string key, string value)
+	{
+		str2buf(sys_text(key), key == "RecentBatchSerial" ? 5 * Sys_Cnfg.PathLength : Sys_Cnfg.PathLength, value);
 	}
 
 	/// <summary>
@@ -206,9 +211,99 @@ internal unsafe partial class Module1
 		return width < result->m_LnCount ? width : -1;
 	}
 
+	/// <summary>
+	/// The Scope constructor: the profiles from the profiles file, or with no file the one that
+	/// BuildScopeProfile builds with the dialog's defaults.
+	/// </summary>
 	internal static void fbe(Scope* self)
 	{
 		*self = default(Scope);
+		if (File.Exists(ScopeFile))
+		{
+			foreach (string line in File.ReadAllLines(ScopeFile))
+			{
+				if (line.Trim().Length > 0 && self->scopeN < Scope.MaxProfiles)
+					read_scope_profile(self, self->scopeN++, line);
+			}
+		}
+		if (self->scopeN == 0)
+		{
+			Scope_Profile profile;
+			sbyte* suffix = stackalloc sbyte[1];
+			suffix[0] = 0;
+			BuildScopeProfile(&profile, 640, 480, suffix);
+			self->scopeN = 1;
+			str2buf(self->name, 30, new string(profile.name));
+			self->width[0] = profile.width;
+			self->height[0] = profile.height;
+			for (int k = 0; k < 7; k++)
+				self->geometry[k * Scope.MaxProfiles] = profile.geometry[k];
+			self->zoom_um_pixel[0] = 1.0;
+			self->hori_stretch[0] = 1.0;
+			self->noise_filter[0] = 20;
+			self->sensitivity_reduction[0] = 3;
+			Marshal.FreeHGlobal((IntPtr)profile.name);
+			Marshal.FreeHGlobal((IntPtr)profile.image);
+		}
+	}
+
+	// The scope profiles, read when first needed from the profiles file beside the program.
+	internal static string ScopeFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ScopeProfiles.txt");
+	static Scope* scope;
+
+	internal static Scope* get_scope()
+	{
+		if (scope == null)
+			scope = InitScope((Scope*)Marshal.AllocHGlobal(sizeof(Scope)));
+		return scope;
+	}
+
+	/// <summary>
+	/// Profile i as one line of the profiles file: the name escaped by replace_space_vbar, then
+	/// width, height, zoom, stretch, sensitivity reduction, noise filter, flag, dirt SRA, the ten
+	/// geometry values and dirt SRB, separated by spaces.
+	/// </summary>
+	internal static string scope_profile_line(Scope* s, int i)
+	{
+		var ic = System.Globalization.CultureInfo.InvariantCulture;
+		sbyte* escaped = stackalloc sbyte[61];
+		replace_space_vbar(escaped, s->name + i * 30);
+		var fields = new List<string> { new string(escaped), s->width[i].ToString(), s->height[i].ToString(),
+			s->zoom_um_pixel[i].ToString("R", ic), s->hori_stretch[i].ToString("R", ic), s->sensitivity_reduction[i].ToString("R", ic),
+			s->noise_filter[i].ToString(), s->flag[i].ToString(), s->dirt_SRA[i].ToString("R", ic) };
+		for (int k = 0; k < 10; k++)
+			fields.Add(s->geometry[k * Scope.MaxProfiles + i].ToString());
+		fields.Add(s->dirt_SRB[i].ToString("R", ic));
+		return string.Join(" ", fields);
+	}
+
+	internal static void read_scope_profile(Scope* s, int i, string line)
+	{
+		var ic = System.Globalization.CultureInfo.InvariantCulture;
+		string[] f = line.Trim().Split(' ');
+		sbyte* escaped = sys2chr(f[0]);
+		replace_vbar_space(s->name + i * 30, escaped);
+		Marshal.FreeHGlobal((IntPtr)escaped);
+		s->width[i] = int.Parse(f[1]);
+		s->height[i] = int.Parse(f[2]);
+		s->zoom_um_pixel[i] = double.Parse(f[3], ic);
+		s->hori_stretch[i] = double.Parse(f[4], ic);
+		s->sensitivity_reduction[i] = double.Parse(f[5], ic);
+		s->noise_filter[i] = int.Parse(f[6]);
+		s->flag[i] = byte.Parse(f[7]);
+		s->dirt_SRA[i] = double.Parse(f[8], ic);
+		for (int k = 0; k < 10; k++)
+			s->geometry[k * Scope.MaxProfiles + i] = int.Parse(f[9 + k]);
+		s->dirt_SRB[i] = double.Parse(f[19], ic);
+	}
+
+	/// <summary>Writes count profiles from first on to the file, one line each.</summary>
+	internal static void write_scope(Scope* s, string path, int first, int count)
+	{
+		var lines = new List<string>();
+		for (int i = first; i < first + count; i++)
+			lines.Add(scope_profile_line(s, i));
+		File.WriteAllLines(path, lines);
 	}
 
 	/// <summary>The line at distance rho + err along the normal angle theta, running along barTheta.</summary>

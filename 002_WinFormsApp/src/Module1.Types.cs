@@ -27,14 +27,11 @@ internal unsafe struct Scope
 }
 
 /// <summary>One profile as BuildScopeProfile fills it: name, image name, size, geometry.</summary>
-[StructLayout(LayoutKind.Explicit, Size = 44)]
 internal unsafe struct Scope_Profile
 {
-	[FieldOffset(0)] public int name;
-	[FieldOffset(4)] public int image;
-	[FieldOffset(8)] public int width;
-	[FieldOffset(12)] public int height;
-	[FieldOffset(16)] public fixed int geometry[7];
+	public sbyte* name, image;
+	public int width, height;
+	public fixed int geometry[7];
 }
 
 /// <summary>The system configuration; its output file handle sits at 20.</summary>

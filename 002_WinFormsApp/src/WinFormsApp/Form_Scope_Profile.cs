@@ -487,24 +487,77 @@ namespace WinFormsApp
             txt_hori_stretch.Text = hori_stretch_buffer.ToString();
         }
 
-        private void FormLoadInit()
+        /// <summary>
+        /// Shows profile profile_i of the program's scope profiles in the fields.
+        /// </summary>
+        private unsafe void FormLoadInit()
         {
+            Scope* s = Module1.get_scope();
+            int i = profile_i;
+            txt_ProfileN.Text = new string(s->name + i * 30);
+            txt_scope_width.Text = s->width[i].ToString();
+            txt_scope_height.Text = s->height[i].ToString();
+            txt_zoom_um_pixel.Text = s->zoom_um_pixel[i].ToString();
+            hori_stretch_buffer = s->hori_stretch[i];
+            txt_hori_stretch.Text = hori_stretch_buffer.ToString();
+            trb_Noise_Filter.Value = s->noise_filter[i];
+            txt_noise_filter.Text = trb_Noise_Filter.Value.ToString();
+            trb_SensitivityReduction.Value = (int)s->sensitivity_reduction[i];
+            txt_gaussian_filter.Text = trb_SensitivityReduction.Value.ToString();
+            SensitivityWarning();
+            txt_Dirt_SRA.Text = s->dirt_SRA[i].ToString();
+            txt_Dirt_SRB.Text = s->dirt_SRB[i].ToString();
         }
 
-        private void but_OK_Click(object sender, EventArgs e)
+        private unsafe void but_OK_Click(object sender, EventArgs e)
         {
+            Scope* s = Module1.get_scope();
+            Module1.str2buf(s->name + profile_i * 30, 30, txt_ProfileN.Text);
+            s->hori_stretch[profile_i] = hori_stretch_buffer;
+            s->noise_filter[profile_i] = trb_Noise_Filter.Value;
+            s->sensitivity_reduction[profile_i] = trb_SensitivityReduction.Value;
+            Module1.write_scope(s, Module1.ScopeFile, 0, s->scopeN);
+            DialogResult = DialogResult.OK;
+            Close();
         }
 
-        private void but_add_Click(object sender, EventArgs e)
+        /// <summary>
+        /// Adds a copy of the profile shown after it, under the name in txt_ProfileN, and shows
+        /// it. Nothing is added once there are 20.
+        /// </summary>
+        private unsafe void but_add_Click(object sender, EventArgs e)
         {
+            Scope* s = Module1.get_scope();
+            if (s->scopeN >= Scope.MaxProfiles)
+                return;
+            Module1.MoveScopeEntries(s, profile_i + 1, profile_i + 2, s->scopeN - profile_i - 1);
+            Module1.MoveScopeEntries(s, profile_i, profile_i + 1, 1);
+            s->scopeN++;
+            profile_i++;
+            Module1.str2buf(s->name + profile_i * 30, 30, txt_ProfileN.Text);
+            Module1.write_scope(s, Module1.ScopeFile, 0, s->scopeN);
+            FormLoadInit();
         }
 
-        private void but_del_Click(object sender, EventArgs e)
+        /// <summary>
+        /// Removes the profile shown and shows the one before it. The last profile stays.
+        /// </summary>
+        private unsafe void but_del_Click(object sender, EventArgs e)
         {
+            Scope* s = Module1.get_scope();
+            if (s->scopeN <= 1)
+                return;
+            Module1.MoveScopeEntries(s, profile_i + 1, profile_i, s->scopeN - profile_i - 1);
+            s->scopeN--;
+            profile_i = Math.Max(profile_i - 1, 0);
+            Module1.write_scope(s, Module1.ScopeFile, 0, s->scopeN);
+            FormLoadInit();
         }
 
-        private void but_Export_Click(object sender, EventArgs e)
+        private unsafe void but_Export_Click(object sender, EventArgs e)
         {
+            if (saveFileDialog1.ShowDialog() == DialogResult.OK)
+                Module1.write_scope(Module1.get_scope(), saveFileDialog1.FileName, profile_i, 1);
         }
     }
 }
