@@ -45,6 +45,24 @@ public class StartTests
 		Application.Idle += idle;
 	}
 
+	// Answers the next message box with OK and gives its caption.
+	internal static Func<string> AnswerMessageBox()
+	{
+		string caption = null;
+		EventHandler idle = null;
+		idle = (s, e) =>
+		{
+			Form box = Application.OpenForms.Cast<Form>().Last();
+			if (!box.GetType().FullName.Contains("MessageBox"))
+				return;
+			Application.Idle -= idle;
+			caption = box.Text;
+			box.Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick();
+		};
+		Application.Idle += idle;
+		return () => caption;
+	}
+
 	internal static T Find<T>(Control parent, string name) where T : Control =>
 		(T)parent.Controls.Find(name, true).Single();
 

@@ -40,13 +40,14 @@ internal unsafe partial class Module1
 	internal static readonly string[] sys_texts = { "barcode_printer", "BatchDir", "Batch2Dir", "ImageDir", "ExpDir", "VideoDir", "NewBatchSerial", "RecentBatchSerial" };
 
 	/// <summary>
-	/// Opens the form named by the first argument, or Form_Setup2.
+	/// Opens the form named by the first argument, or Form_Setup2, as the program opens its
+	/// dialogs.
 	/// </summary>
 	[STAThread]
 	internal static void Main(string[] args)
 	{
 		read_sys_cnfg();
-		Application.Run((Form)Activator.CreateInstance(Type.GetType("WinFormsApp." + (args.Length > 0 ? args[0] : "Form_Setup2"), true)));
+		((Form)Activator.CreateInstance(Type.GetType("WinFormsApp." + (args.Length > 0 ? args[0] : "Form_Setup2"), true))).ShowDialog();
 	}
 
 	internal static int* sys_number(string key)

@@ -92,6 +92,10 @@ internal unsafe partial class Module1
 	[DllImport(compat)] internal static extern CvCapture* cvCreateCameraCapture(int index);
 	[DllImport(compat)] internal static extern int cvSetCaptureProperty(CvCapture* capture, int property_id, double value);
 	[DllImport(compat)] internal static extern double cvGetCaptureProperty(IntPtr capture, int property_id);
+	[DllImport(compat)] internal static extern int cvSetCaptureProperty(IntPtr capture, int property_id, double value);
+	[DllImport(compat)] internal static extern IntPtr cvCreateFileCapture(string filename);
+	[DllImport(compat)] internal static extern _IplImage* cvQueryFrame(IntPtr capture);
+	[DllImport(compat)] internal static extern void cvReleaseCapture(ref IntPtr capture);
 	[DllImport(libc)] internal static extern int memcmp(void* a, void* b, nuint count);
 	[DllImport(libc)] internal static extern int atoi(sbyte* text);
 	[DllImport(libc)] internal static extern double floor(double x);

@@ -901,44 +901,210 @@ namespace WinFormsApp
                 base.Dispose(false);
         }
 
-        public Load_Video()
+        public unsafe Load_Video()
         {
             InitializeComponent();
             Enable_play_buttons(false);
+            Disposed += (sender, e) =>
+            {
+                _IplImage* raw = (_IplImage*)frame_raw;
+                Module1.cvReleaseImage(&raw);
+            };
         }
+
+        /// <summary>
+        /// The last video opened and the frame it was left at, for Resume.
+        /// </summary>
+        private static string last_video;
+        private static double last_frame = 1;
+        /// <summary>
+        /// The frame on screen as read, before brightness and contrast, for the snapshot; it
+        /// outlives the capture, which closing releases before the snapshot's Click under Mono.
+        /// </summary>
+        private IntPtr frame_raw;
 
         private void open_video()
         {
+            if (openFileDialog1.ShowDialog() == DialogResult.OK)
+                load_video(openFileDialog1.FileName, 1);
+        }
+
+        /// <summary>
+        /// Opens the video file at frame n (counted from 1); a file that does not open as a
+        /// video gives a message and leaves the play buttons disabled.
+        /// </summary>
+        private unsafe bool load_video(string file_name, double n)
+        {
+            release_capture();
+            Module1.capture = Module1.cvCreateFileCapture(file_name);
+            video_loaded = Module1.capture != IntPtr.Zero && Module1.cvQueryFrame(Module1.capture) != null;
+            if (!video_loaded)
+            {
+                release_capture();
+                Enable_play_buttons(false);
+                Module1.Msg(Module1.sys2chr("Cannot open the video file " + file_name));
+                return false;
+            }
+            txt_Video_Name.Text = file_name;
+            last_video = file_name;
+            Module1.fast_ok = Module1.cvGetCaptureProperty(Module1.capture, 7) > 0 && Module1.cvSetCaptureProperty(Module1.capture, 1, 0) != 0;
+            Enable_play_buttons(true);
+            return gotoFrame(n);
         }
 
         private void playVideoFrame()
         {
+            bool shown = video_rate == 1 ? advanceFrame(1) : advanceFrameFast(video_rate);
+            if (!shown)
+                but_stop_Click(but_stop, EventArgs.Empty);
         }
 
-        private bool gotoFrame(double n)
+        /// <summary>
+        /// Shows frame n, counted from 1 as the capture's position counts the frames read. A
+        /// frame before the first or past the last shows that end of the video and gives false.
+        /// </summary>
+        private unsafe bool gotoFrame(double n)
         {
-            return false;
+            if (Module1.capture == IntPtr.Zero)
+                return false;
+            double count = Module1.cvGetCaptureProperty(Module1.capture, 7);
+            double frame = Math.Max(1, Math.Min(count, Math.Round(n)));
+            Module1.cvSetCaptureProperty(Module1.capture, 1, frame - 1);
+            _IplImage* image = Module1.cvQueryFrame(Module1.capture);
+            if (image == null)
+                return false;
+            show_frame(image);
+            return frame == n;
         }
 
-        private bool advanceFrame(int n)
+        /// <summary>
+        /// Reads on n frames from where the video is and shows the last; false at the end.
+        /// </summary>
+        private unsafe bool advanceFrame(int n)
         {
-            return false;
+            _IplImage* image = null;
+            for (int i = 0; i < n && Module1.capture != IntPtr.Zero; i++)
+            {
+                image = Module1.cvQueryFrame(Module1.capture);
+                if (image == null)
+                    return false;
+            }
+            if (image == null)
+                return false;
+            show_frame(image);
+            return true;
+        }
+
+        /// <summary>
+        /// Keeps the frame read and shows it through the brightness and contrast sliders (5 and 5
+        /// leave it unchanged), with its time and the video's length.
+        /// </summary>
+        private unsafe void show_frame(_IplImage* image)
+        {
+            _IplImage* raw = (_IplImage*)frame_raw;
+            if (raw == null || raw->width != image->width || raw->height != image->height || raw->nChannels != image->nChannels)
+            {
+                Module1.cvReleaseImage(&raw);
+                raw = Module1.cvCreateImage(Module1.cvGetSize(image), 8, image->nChannels);
+                frame_raw = (IntPtr)raw;
+            }
+            Module1.cvCopy(image, raw, null);
+            _IplImage* shown = adjusted_frame();
+            Image old = picBoxM.Image;
+            picBoxM.Image = frame_bitmap(shown);
+            old?.Dispose();
+            Module1.cvReleaseImage(&shown);
+
+            double fps = Math.Max(1, Math.Round(Module1.cvGetCaptureProperty(Module1.capture, 5)));
+            lb_video_time.Text = frame_time(Module1.cvGetCaptureProperty(Module1.capture, 1) - 1, fps) + " / " + frame_time(Module1.cvGetCaptureProperty(Module1.capture, 7), fps);
+        }
+
+        private static string frame_time(double frames, double fps)
+        {
+            int seconds = (int)(frames / fps);
+            return string.Format("{0:00}:{1:00}:{2:00}[{3:00}]", seconds / 3600, seconds / 60 % 60, seconds % 60, (int)(frames % fps));
+        }
+
+        /// <summary>
+        /// A new copy of the frame read with the sliders applied: contrast scales around the mid
+        /// grey by contrast / 5, and brightness adds 25 a step from 5.
+        /// </summary>
+        private unsafe _IplImage* adjusted_frame()
+        {
+            _IplImage* raw = (_IplImage*)frame_raw;
+            _IplImage* adjusted = Module1.cvCreateImage(Module1.cvGetSize(raw), 8, raw->nChannels);
+            double scale = Module1.vid_contrast / 5.0;
+            Module1.cvConvertScale(raw, adjusted, scale, (Module1.vid_brightness - 5) * 25 + 128 * (1 - scale));
+            return adjusted;
+        }
+
+        private static unsafe Bitmap frame_bitmap(_IplImage* image)
+        {
+            var bitmap = new Bitmap(image->width, image->height, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+            var data = bitmap.LockBits(new Rectangle(0, 0, image->width, image->height), System.Drawing.Imaging.ImageLockMode.WriteOnly, bitmap.PixelFormat);
+            for (int y = 0; y < image->height; y++)
+            {
+                byte* from = (byte*)image->imageData + y * image->widthStep;
+                byte* to = (byte*)data.Scan0 + y * data.Stride;
+                for (int x = 0; x < image->width; x++)
+                {
+                    byte* pixel = from + x * image->nChannels;
+                    to[3 * x] = pixel[0];
+                    to[3 * x + 1] = pixel[image->nChannels > 1 ? 1 : 0];
+                    to[3 * x + 2] = pixel[image->nChannels > 2 ? 2 : 0];
+                }
+            }
+            bitmap.UnlockBits(data);
+            return bitmap;
         }
 
         private void resume_video()
         {
+            if (last_video != null)
+                load_video(last_video, last_frame);
         }
 
         private void release_capture()
         {
+            if (Module1.capture != IntPtr.Zero)
+            {
+                last_frame = Module1.cvGetCaptureProperty(Module1.capture, 1);
+                Module1.cvReleaseCapture(ref Module1.capture);
+            }
         }
 
-        private void but_snap_shot_clicked()
+        /// <summary>
+        /// Makes the frame on screen the program's current image, 8-bit grey, as read while
+        /// chk_snapshot_brightness is checked, else as shown. The button's DialogResult closes
+        /// the dialog with OK.
+        /// </summary>
+        private unsafe void but_snap_shot_clicked()
         {
+            if (frame_raw == IntPtr.Zero)
+                return;
+            _IplImage* frame = chk_snapshot_brightness.Checked ? (_IplImage*)frame_raw : adjusted_frame();
+            _IplImage* gray = Module1.cvCreateImage(Module1.cvGetSize(frame), 8, 1);
+            if (frame->nChannels == 3)
+                Module1.cvCvtColor(frame, gray, 6);
+            else
+                Module1.cvCopy(frame, gray, null);
+            if (frame != (_IplImage*)frame_raw)
+                Module1.cvReleaseImage(&frame);
+            _IplImage* old = Module1.src;
+            Module1.cvReleaseImage(&old);
+            Module1.src = gray;
+            if (gray->width != Module1.src_old_width || gray->height != Module1.src_old_height)
+            {
+                Module1.release_images_after_src();
+                Module1.init_images_after_src();
+            }
         }
 
         private void Load_Video_FormClosing(object sender, FormClosingEventArgs e)
         {
+            playing = false;
+            timer1.Stop();
+            release_capture();
         }
     } /* end of class Load_Video */
 }
