@@ -831,13 +831,14 @@ using System.Runtime.ConstrainedExecution;
             // be rebuilt. Offsets 40 and 44 are read as width and height.
             src_old_width = *(int*)((byte*)src + 40);
             src_old_height = *(int*)((byte*)src + 44);
-            // Every working image matches the source size. Edge, msk and edge_sp have 1 channel
-            // and the colour outputs have 3.
+            // Every working image matches the source size. Edge, msk, edge_sp and the camera
+            // copy src_cam_m have 1 channel and the colour outputs have 3.
             edge = cvCreateImage(cvGetSize((void*)src), 8, 1);
             color_dst = cvCreateImage(cvGetSize((void*)src), 8, 3);
             c_dst2 = cvCreateImage(cvGetSize((void*)src), 8, 3);
             msk = cvCreateImage(cvGetSize((void*)src), 8, 1);
             edge_sp = cvCreateImage(cvGetSize((void*)src), 8, 1);
+            src_cam_m = cvCreateImage(cvGetSize((void*)src), 8, 1);
         }
 
         internal static int load_src_image(sbyte* filename)
@@ -888,12 +889,12 @@ using System.Runtime.ConstrainedExecution;
         {
             // Thresholding overwrites edge, and the contour search then reads that same image.
             cvThreshold((void*)src, (void*)edge, threshold, 255d, 0);
-            *contourN = cvCreateSeq(12, 56, 8, storage);
+            *contourN = cvCreateSeq(12, (nuint)sizeof(CvSeq), 8, storage);
             CvPoint offset = cvPoint(0, 0);
-            // The header size is 88, and the retrieval and approximation modes are both 1.
+            // The header is a CvContour, and the retrieval and approximation modes are both 1.
             // Contours are allocated from storage, so they stay valid until that storage is
             // cleared.
-            cvFindContours((void*)edge, storage, contourN, 88, 1, 1, offset);
+            cvFindContours((void*)edge, storage, contourN, sizeof(CvContour), 1, 1, offset);
         }
 
         internal static void draw_contour(_IplImage* color_dst, CvSeq* contourN, int points_count, int thickness)

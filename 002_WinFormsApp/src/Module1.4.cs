@@ -183,8 +183,8 @@ internal partial class Module1
 		cvLaplace(src_cam, camFocus, 1);
 		int index = 0;
 		short maxValue = -32767;
-		short* pixels = (short*)*(int*)((nint)camFocus + 68);
-		for (index = 0; index < *(int*)((nint)camFocus + 64) / 2; index++)
+		short* pixels = (short*)camFocus->imageData;
+		for (index = 0; index < camFocus->imageSize / 2; index++)
 		{
 			if (*(short*)((nint)pixels + index * 2) > maxValue)
 			{

@@ -160,7 +160,8 @@ internal unsafe partial class Module1
 		image = c_dst2; cvReleaseImage(&image);
 		image = msk; cvReleaseImage(&image);
 		image = edge_sp; cvReleaseImage(&image);
-		edge = color_dst = c_dst2 = msk = edge_sp = null;
+		image = src_cam_m; cvReleaseImage(&image);
+		edge = color_dst = c_dst2 = msk = edge_sp = src_cam_m = null;
 	}
 
 	/// <summary>
@@ -428,8 +429,53 @@ internal unsafe partial class Module1
 		Ln_Copy(ln_TrisM, Ln_CtrM, pair, cnt);
 	}
 
+	/// <summary>
+	/// Measures the focus sample in src_cam_m, the image AnalyzeFocusFile loaded: sharpness as
+	/// the largest Laplacian response (sharp1 as ComputeFocusScore scores it, sharp3 with
+	/// aperture 3); brightness: the mean, the ferrule as the median grey, the fiber as the grey
+	/// the brightest 5% reach, and their difference; and the fiber's diameter, the sides of the
+	/// box around the largest outline at the grey midway between ferrule and fiber. Position
+	/// and region come from the focus motor and are not measured here.
+	/// </summary>
 	internal static int ejg(FocusAnalysis* a)
 	{
+		src_cam = src_cam_m;
+		_IplImage* old = camFocus;
+		cvReleaseImage(&old);
+		CreateFocusImage(null);
+		a->sharp1 = ComputeFocusScore(null);
+		double min, max;
+		cvLaplace(src_cam, camFocus, 3);
+		cvMinMaxLoc(camFocus, &min, &max, null, null, null);
+		a->sharp3 = max;
+
+		CvScalar mean = cvAvg(src_cam_m, null);
+		a->Bmean = mean.val[0];
+		int size = hist_size_HR;
+		float* range = stackalloc float[] { 0, 256 };
+		CvHistogram* hist = cvCreateHist(1, &size, 0, &range, 1);
+		void* image = src_cam_m;
+		cvCalcArrHist(&image, hist, 0, null);
+		a->Bferrule = find_percentile_lower(hist, 500);
+		a->Bfiber = find_percentile_upper(hist, 50);
+		a->Bdiff = a->Bfiber - a->Bferrule;
+		cvReleaseHist(&hist);
+
+		if (storage == null)
+			storage = cvCreateMemStorage(0);
+		cvClearMemStorage(storage);
+		CvSeq* contour;
+		contour_at_threshold(&contour, (int)(a->Bferrule + a->Bfiber) / 2);
+		CvRect largest = default(CvRect);
+		for (; contour != null; contour = contour->h_next)
+		{
+			CvRect box = cvBoundingRect(contour, 0);
+			if (box.width * box.height > largest.width * largest.height)
+				largest = box;
+		}
+		a->DiaHigh = Math.Max(largest.width, largest.height);
+		a->DiaLow = Math.Min(largest.width, largest.height);
+		a->analysed = 1;
 		return 0;
 	}
 }

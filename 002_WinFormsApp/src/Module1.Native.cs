@@ -88,6 +88,12 @@ internal unsafe partial class Module1
 	[DllImport(imgproc)] internal static extern CvSeq* cvHoughLines2(void* image, void* line_storage, int method, double rho, double theta, int threshold, double param1, double param2, double min_theta = 0, double max_theta = System.Math.PI);
 	[DllImport(imgproc)] internal static extern void cvLaplace(void* src, void* dst, int aperture_size);
 	[DllImport(imgproc)] internal static extern void cvNormalizeHist(CvHistogram* hist, double factor);
+	[DllImport(imgproc)] internal static extern CvHistogram* cvCreateHist(int dims, int* sizes, int type, float** ranges, int uniform);
+	[DllImport(imgproc)] internal static extern void cvCalcArrHist(void** arr, CvHistogram* hist, int accumulate, void* mask);
+	[DllImport(imgproc)] internal static extern void cvReleaseHist(CvHistogram** hist);
+	[DllImport(imgproc)] internal static extern CvRect cvBoundingRect(void* points, int update);
+	[DllImport(core)] internal static extern CvScalar cvAvg(void* arr, void* mask);
+	[DllImport(core)] internal static extern void cvMinMaxLoc(void* arr, double* min_val, double* max_val, CvPoint* min_loc, CvPoint* max_loc, void* mask);
 	[DllImport(compat)] internal static extern _IplImage* cvLoadImage(sbyte* filename, int iscolor);
 	[DllImport(compat)] internal static extern CvCapture* cvCreateCameraCapture(int index);
 	[DllImport(compat)] internal static extern int cvSetCaptureProperty(CvCapture* capture, int property_id, double value);

@@ -1,5 +1,7 @@
 using System;
 using System.Drawing;
+using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace WinFormsApp
@@ -250,20 +252,70 @@ namespace WinFormsApp
         private ColumnHeader DiaLow;
         private System.ComponentModel.Container components = null;
 
-        private void init()
+        /// <summary>
+        /// The focus samples, one for each image in the image import folder.
+        /// </summary>
+        private FocusAnalysis[] samples = new FocusAnalysis[0];
+
+        private unsafe void init()
         {
+            string folder = new string(Module1.Sys->ImageDir);
+            string[] images = { ".bmp", ".png", ".jpg", ".jpeg", ".tif", ".tiff" };
+            string[] files = Directory.Exists(folder)
+                ? Directory.GetFiles(folder).Where(f => images.Contains(Path.GetExtension(f).ToLowerInvariant())).OrderBy(f => f, StringComparer.Ordinal).ToArray()
+                : new string[0];
+            samples = new FocusAnalysis[files.Length];
+            for (int i = 0; i < files.Length; i++)
+            {
+                fixed (FocusAnalysis* a = &samples[i])
+                {
+                    Module1.InitFocusAnalysis(a);
+                    Module1.str2buf(a->strFileName, 260, files[i]);
+                }
+            }
         }
 
-        private void refresh()
+        /// <summary>
+        /// One row a sample: number, file name and the measures of an analysis; position,
+        /// position fplane and region need the focus motor and stay empty.
+        /// </summary>
+        private unsafe void refresh()
         {
+            lv_focus.BeginUpdate();
+            lv_focus.Items.Clear();
+            for (int i = 0; i < samples.Length; i++)
+            {
+                fixed (FocusAnalysis* a = &samples[i])
+                {
+                    var item = new ListViewItem((i + 1).ToString());
+                    item.SubItems.Add(Path.GetFileName(new string(a->strFileName)));
+                    double[] measures = { a->Bmean, a->Bdiff, a->sharp3, a->sharp1, a->Bferrule, a->Bfiber, a->DiaHigh, a->DiaLow };
+                    bool analysed = a->analysed != 0;
+                    string[] cells = measures.Select(m => analysed ? m.ToString("0.#") : "").ToArray();
+                    item.SubItems.AddRange(new[] { "", "", "", cells[0], cells[1], "", "", cells[2], cells[3], cells[4], cells[5], cells[6], cells[7] });
+                    lv_focus.Items.Add(item);
+                }
+            }
+            lv_focus.EndUpdate();
+        }
+
+        private unsafe void analyse(int i)
+        {
+            fixed (FocusAnalysis* a = &samples[i])
+                Module1.AnalyzeFocusFile(a);
         }
 
         private void analyse_all()
         {
+            for (int i = 0; i < samples.Length; i++)
+                analyse(i);
         }
 
         private void but_ChkSel_Click(object sender, EventArgs e)
         {
+            foreach (int i in lv_focus.SelectedIndices)
+                analyse(i);
+            refresh();
         }
     }
 }
