@@ -165,8 +165,8 @@ using System.Runtime.ConstrainedExecution;
         [PrePrepareMethod]
         internal static void OnAppDomainUnload(object source, EventArgs arguments)
         {
-            // ProgressIndex acts as a once-only gate, so repeated unload events run the exit callback at
-            // most once, and only after ProgressCount has been set.
+            // ProgressIndex acts as a once-only gate, so repeated unload events run the exit
+            // callback at most once, and only after ProgressCount has been set.
             if (ProgressCount != 0 && Interlocked.Exchange(ref ProgressIndex, 1) == 0)
             {
                 // The last module to leave is the one that brings the shared count bab down to
