@@ -27,39 +27,39 @@ public class StartTests
 			throw failure;
 	}
 
-	// Answers the next file dialog that opens with this file name and its Save or Open button.
-	// The file's folder should hold no images: Mono's dialog can hang closing while it makes
-	// thumbnails.
-	internal static void AcceptFileDialog(string fileName)
+	// Hands the next form that opens, of a type whose name holds kind, to answer.
+	static void OnNextForm(string kind, Action<Form> answer)
 	{
 		EventHandler idle = null;
 		idle = (s, e) =>
 		{
-			Form dialog = Application.OpenForms.Cast<Form>().Last();
-			if (!dialog.GetType().FullName.Contains("DialogForm"))
+			Form form = Application.OpenForms.Cast<Form>().Last();
+			if (!form.GetType().FullName.Contains(kind))
 				return;
 			Application.Idle -= idle;
-			dialog.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = fileName;
-			dialog.Controls.OfType<Button>().First(b => b.Text == "Save" || b.Text == "Open").PerformClick();
+			answer(form);
 		};
 		Application.Idle += idle;
 	}
+
+	// Answers the next file dialog that opens with this file name and its Save or Open button.
+	// The file's folder should hold no images: Mono's dialog can hang closing while it makes
+	// thumbnails.
+	internal static void AcceptFileDialog(string fileName) => OnNextForm("DialogForm", dialog =>
+	{
+		dialog.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = fileName;
+		dialog.Controls.OfType<Button>().First(b => b.Text == "Save" || b.Text == "Open").PerformClick();
+	});
 
 	// Answers the next message box with OK and gives its caption.
 	internal static Func<string> AnswerMessageBox()
 	{
 		string caption = null;
-		EventHandler idle = null;
-		idle = (s, e) =>
+		OnNextForm("MessageBox", box =>
 		{
-			Form box = Application.OpenForms.Cast<Form>().Last();
-			if (!box.GetType().FullName.Contains("MessageBox"))
-				return;
-			Application.Idle -= idle;
 			caption = box.Text;
 			box.Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick();
-		};
-		Application.Idle += idle;
+		});
 		return () => caption;
 	}
 
