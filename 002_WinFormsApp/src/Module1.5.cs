@@ -379,7 +379,7 @@ internal unsafe partial class Module1
 		return i;
 	}
 
-	static void ln_save_tri(LnTriangle* list, ref int counter, LnLine right_line, LnLine left_line, LnRef lineRef)
+	static void ln_save_tri(LnTriangle* list, ref int counter, LnLine right_line, LnLine left_line, LnRef lineRef, int right_offset, int left_offset)
 	{
 		if (counter >= FiberResult.MaxLines)
 			return;
@@ -387,6 +387,8 @@ internal unsafe partial class Module1
 		t->edgeTheta = Math.Atan2(lineRef.ny, lineRef.nx);
 		t->edgeRho = lineRef.line.x1 * lineRef.nx + lineRef.line.y1 * lineRef.ny;
 		t->barTheta = t->edgeTheta + Math.PI / 2;
+		t->edgeErr1 = right_offset;
+		t->edgeErr3 = left_offset;
 		t->ink1 = right_line;
 		t->ink2 = lineRef.line;
 		t->ink3 = left_line;
@@ -394,16 +396,12 @@ internal unsafe partial class Module1
 
 	internal static void Ln_Save_Tri_Lines_M(int mm, LnLine right_line, LnLine left_line, LnRef lineRef, int right_offset, int left_offset)
 	{
-		ln_save_tri(ln_TrisM, ref Ln_CtrM, right_line, left_line, lineRef);
-		ln_TrisM[Ln_CtrM - 1].edgeErr1 = right_offset;
-		ln_TrisM[Ln_CtrM - 1].edgeErr3 = left_offset;
+		ln_save_tri(ln_TrisM, ref Ln_CtrM, right_line, left_line, lineRef, right_offset, left_offset);
 	}
 
 	internal static void Ln_Save_Tri_Lines(LnLine right_line, LnLine left_line, LnRef lineRef, int right_offset, int left_offset)
 	{
-		ln_save_tri(ln_Tris, ref Ln_Ctr, right_line, left_line, lineRef);
-		ln_Tris[Ln_Ctr - 1].edgeErr1 = right_offset;
-		ln_Tris[Ln_Ctr - 1].edgeErr3 = left_offset;
+		ln_save_tri(ln_Tris, ref Ln_Ctr, right_line, left_line, lineRef, right_offset, left_offset);
 	}
 
 	/// <summary>Outlines the box between the two lines in color_dst, in green.</summary>

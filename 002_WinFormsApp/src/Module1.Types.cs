@@ -77,7 +77,7 @@ internal unsafe struct methodParam
 }
 
 /// <summary>What every analysis method starts with; the Find_* methods share it.</summary>
-internal unsafe struct MethodN { public int methodN; public int runs; }
+internal unsafe struct MethodN { public int methodN; }
 internal unsafe struct Find_Fiber_M2 { public MethodN method; }
 internal unsafe struct Find_Defects_On_Fiber_M3 { public MethodN method; }
 internal unsafe struct Find_Defects_On_Fiber_M4 { public MethodN method; }
@@ -120,14 +120,14 @@ internal struct FocusVal
 	public double contrastOut, focusValOutZ, focusValOutDefault, targetUmOut, autoFocusCmdOut, motorPosOut;
 }
 
-internal unsafe struct FocusValSet { public FocusVal* pFocusVal; public int count; }
+internal unsafe struct FocusValSet { public FocusVal* pFocusVal; }
 internal struct FocusDB { }
 internal struct FocusMove { }
 internal struct Objectives { }
 internal struct Pre_analyse { }
 internal struct Sample { }
 internal struct label { }
-internal struct Ln_Defect_Type { public int minWidth; }
+internal struct Ln_Defect_Type { }
 
 internal unsafe struct filter_lightT { public int cnt; public CvScalar tot_scale; public _IplImage* tot; }
 
