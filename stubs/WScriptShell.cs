@@ -1,7 +1,8 @@
 // Stand-in for the Windows Script Host's "WScript.Shell" COM object, which this machine lacks.
 // Only what Create_ShortCut calls: CreateShortcut(path) and the shortcut's TargetPath,
 // WorkingDirectory, WindowStyle, IconLocation and Save(). Save writes a small text file of
-// those values at the path (a "\" is read as a folder separator), not a Windows .lnk file.
+// those values at the path (a "\" is read as a folder separator), not a Windows .lnk file. As
+// on Windows, the folder must already exist.
 using System.IO;
 using System.Runtime.InteropServices;
 
@@ -27,7 +28,6 @@ namespace Stubs
 		public void Save()
 		{
 			string path = FullName.Replace('\\', Path.DirectorySeparatorChar);
-			Directory.CreateDirectory(Path.GetDirectoryName(path));
 			File.WriteAllLines(path, new[] {
 				"TargetPath=" + TargetPath,
 				"WorkingDirectory=" + WorkingDirectory,

@@ -17,6 +17,7 @@ public class InstallerTests : IDisposable
 	public InstallerTests()
 	{
 		Directory.CreateDirectory(Path.Combine(dir, "Store"));
+		Directory.CreateDirectory(EndFaceData5.My.MyProject.Computer.FileSystem.SpecialDirectories.Desktop);
 		Environment.CurrentDirectory = dir;
 	}
 
@@ -100,11 +101,13 @@ public class InstallerTests : IDisposable
 	}
 
 	[Fact]
-	public void Install_MakesShortcutsOnDesktopAndStartMenu()
+	public void Install_MakesShortcutsOnDesktopAndStartMenu_CreatingTheStartMenuFolder()
 	{
 		Manifest("");
-		Status(Run());
 		var fs = EndFaceData5.My.MyProject.Computer.FileSystem.SpecialDirectories;
+		if (Directory.Exists(Path.Combine(fs.Programs, "EndFaceData")))
+			Directory.Delete(Path.Combine(fs.Programs, "EndFaceData"), true);
+		Status(Run());
 		foreach (string folder in new[] { fs.Desktop, Path.Combine(fs.Programs, "EndFaceData") })
 		{
 			string[] lnk = File.ReadAllLines(Path.Combine(folder, "EndFaceData5.lnk"));

@@ -140,85 +140,91 @@ namespace EndFaceData5
             string strfLastMod;
 
             TextBox1.Text = TextBox1.Text + "\r\n";
-            while (myFile.Peek() != -1)
+            try
             {
-                line = myFile.ReadLine();
-                // split the line
-                fields = line.Split(',');
-
-                // Pads the name to 38 columns so the remaining fields line up. The remaining
-                // fields are appended without their commas.
-                TextBox1.Text = TextBox1.Text + fields[0].PadRight(38);
-                for (int i = 1, loopTo = Microsoft.VisualBasic.Information.UBound(fields, 1); i <= loopTo; i++)
-                    TextBox1.Text = TextBox1.Text + fields[i];
-
-
-                // Dertermine if copy is needed
-                p_filename = fields[0];
-                // An empty line splits to a single empty field, so no copy happens and fields[2]
-                // is never read.
-                if (p_filename.Length == 0)
-                    copyit = false;
-                else
+                while (myFile.Peek() != -1)
                 {
-                    p_filename = AppFileDir + p_filename;
-                    if (!My.MyProject.Computer.FileSystem.GetFileInfo(p_filename).Exists)
+                    line = myFile.ReadLine();
+                    // split the line
+                    fields = line.Split(',');
+
+                    // Pads the name to 38 columns so the remaining fields line up. The remaining
+                    // fields are appended without their commas.
+                    TextBox1.Text = TextBox1.Text + fields[0].PadRight(38);
+                    for (int i = 1, loopTo = Microsoft.VisualBasic.Information.UBound(fields, 1); i <= loopTo; i++)
+                        TextBox1.Text = TextBox1.Text + fields[i];
+
+
+                    // Dertermine if copy is needed
+                    p_filename = fields[0];
+                    // An empty line splits to a single empty field, so no copy happens and fields[2]
+                    // is never read.
+                    if (p_filename.Length == 0)
+                        copyit = false;
+                    else
                     {
-                        TextBox1.Text = TextBox1.Text + "-X";
-                        copyit = true;
+                        p_filename = AppFileDir + p_filename;
+                        if (!My.MyProject.Computer.FileSystem.GetFileInfo(p_filename).Exists)
+                        {
+                            TextBox1.Text = TextBox1.Text + "-X";
+                            copyit = true;
+                        }
+                        else  // file exists
+                        {
+                            // check file parameters
+                            strfLastMod = Conversions.ToString(My.MyProject.Computer.FileSystem.GetFileInfo(p_filename).LastWriteTimeUtc);
+                            // The tests run from cheapest to costliest: length, then a full-file
+                            // checksum, then date. The first mismatch decides, and its letter is
+                            // shown: X missing, L length, C checksum, T time.
+                            if (My.MyProject.Computer.FileSystem.GetFileInfo(p_filename).Length != Conversions.ToInteger(fields[2]))
+                            {
+                                TextBox1.Text = TextBox1.Text + "-L";
+                                copyit = true;
+                            }
+                            else if (adler32(p_filename) != Conversions.ToLong(fields[3])) // checksum
+                            {
+                                TextBox1.Text = TextBox1.Text + "-C";
+                                copyit = true;
+                            }
+                            else if (0 != System.DateTime.Compare((System.DateTime.Parse(strfLastMod)), (System.DateTime.Parse(fields[1])))) // date
+                            {
+                                TextBox1.Text = TextBox1.Text + "-T";
+                                copyit = true;
+                            }
+                            else
+                            {
+                                TextBox1.Text = TextBox1.Text + "-OK";
+                                copyit = false;
+                            }
+                        }
                     }
-                    else  // file exists
+                    TextBox1.Text = TextBox1.Text + "\r\n";
+                    if (copyit) // update
                     {
-                        // check file parameters
-                        strfLastMod = Conversions.ToString(My.MyProject.Computer.FileSystem.GetFileInfo(p_filename).LastWriteTimeUtc);
-                        // The tests run from cheapest to costliest: length, then a full-file
-                        // checksum, then date. The first mismatch decides, and its letter is
-                        // shown: X missing, L length, C checksum, T time.
-                        if (My.MyProject.Computer.FileSystem.GetFileInfo(p_filename).Length != Conversions.ToInteger(fields[2]))
+                        string sourceFile = getCopySrc(p_filename);
+                        TextBox1.Text = TextBox1.Text + "++++ File Copied ++++ ";
+                        // The store file must exist and match the manifest length and checksum.
+                        // Otherwise the installed file is left as it is and -Fail is shown. The
+                        // "Copied" text is written before this check.
+                        if (My.MyProject.Computer.FileSystem.FileExists(sourceFile) && My.MyProject.Computer.FileSystem.GetFileInfo(sourceFile).Length == Conversions.ToDouble(fields[2]) && adler32(sourceFile) == Conversions.ToDouble(fields[3]))
                         {
-                            TextBox1.Text = TextBox1.Text + "-L";
-                            copyit = true;
-                        }
-                        else if (adler32(p_filename) != Conversions.ToLong(fields[3])) // checksum
-                        {
-                            TextBox1.Text = TextBox1.Text + "-C";
-                            copyit = true;
-                        }
-                        else if (0 != System.DateTime.Compare((System.DateTime.Parse(strfLastMod)), (System.DateTime.Parse(fields[1])))) // date
-                        {
-                            TextBox1.Text = TextBox1.Text + "-T";
-                            copyit = true;
+                            // copy to in stalled location
+                            My.MyProject.Computer.FileSystem.CopyFile(sourceFile, p_filename, true);
+                            // Setting the write time to the manifest value lets the next run's date
+                            // test pass for this file.
+                            My.MyProject.Computer.FileSystem.GetFileInfo(p_filename).LastWriteTimeUtc = System.DateTime.Parse(fields[1]);
                         }
                         else
-                        {
-                            TextBox1.Text = TextBox1.Text + "-OK";
-                            copyit = false;
-                        }
+                            TextBox1.Text = TextBox1.Text + " -Fail!";
+                        TextBox1.Text = TextBox1.Text + "\r\n";
                     }
-                }
-                TextBox1.Text = TextBox1.Text + "\r\n";
-                if (copyit) // update
-                {
-                    string sourceFile = getCopySrc(p_filename);
-                    TextBox1.Text = TextBox1.Text + "++++ File Copied ++++ ";
-                    // The store file must exist and match the manifest length and checksum.
-                    // Otherwise the installed file is left as it is and -Fail is shown. The
-                    // "Copied" text is written before this check.
-                    if (My.MyProject.Computer.FileSystem.FileExists(sourceFile) && My.MyProject.Computer.FileSystem.GetFileInfo(sourceFile).Length == Conversions.ToDouble(fields[2]) && adler32(sourceFile) == Conversions.ToDouble(fields[3]))
-                    {
-                        // copy to in stalled location
-                        My.MyProject.Computer.FileSystem.CopyFile(sourceFile, p_filename, true);
-                        // Setting the write time to the manifest value lets the next run's date
-                        // test pass for this file.
-                        My.MyProject.Computer.FileSystem.GetFileInfo(p_filename).LastWriteTimeUtc = System.DateTime.Parse(fields[1]);
-                    }
-                    else
-                        TextBox1.Text = TextBox1.Text + " -Fail!";
-                    TextBox1.Text = TextBox1.Text + "\r\n";
-                }
 
+                }
             }
-            myFile.Close();
+            finally
+            {
+                myFile.Close();
+            }
         }
 
         private void But_ListFiles_Click(object sender, System.EventArgs e)
@@ -245,26 +251,32 @@ namespace EndFaceData5
                 // itself.
                 createFileOut();
 
-                foreach (var file_nameLoopVariable in foundFiles)
+                try
                 {
-                    file_name = file_nameLoopVariable;
-                    line = file_name.Substring(directory.Length) + ", ";
-                    // This gives the same field order that CopyFiles reads back: name, UTC time,
-                    // length, checksum.
-                    line = line + My.MyProject.Computer.FileSystem.GetFileInfo(file_name).LastWriteTimeUtc.ToString("yyyy/MM/dd HH:mm:ss") + ", ";
-                    line = line + My.MyProject.Computer.FileSystem.GetFileInfo(file_name).Length.ToString() + ", ";
-                    line = line + adler32(file_name).ToString();
-                    oWrite.WriteLine(line);
+                    foreach (var file_nameLoopVariable in foundFiles)
+                    {
+                        file_name = file_nameLoopVariable;
+                        line = file_name.Substring(directory.Length) + ", ";
+                        // This gives the same field order that CopyFiles reads back: name, UTC time,
+                        // length, checksum.
+                        line = line + My.MyProject.Computer.FileSystem.GetFileInfo(file_name).LastWriteTimeUtc.ToString("yyyy/MM/dd HH:mm:ss") + ", ";
+                        line = line + My.MyProject.Computer.FileSystem.GetFileInfo(file_name).Length.ToString() + ", ";
+                        line = line + adler32(file_name).ToString();
+                        oWrite.WriteLine(line);
 
-                    TextBox1.Text = TextBox1.Text + file_name.Substring(directory.Length).PadRight(38);
-                    TextBox1.Text = TextBox1.Text + Conversions.ToString(My.MyProject.Computer.FileSystem.GetFileInfo(file_name).LastWriteTimeUtc);
-                    TextBox1.Text = TextBox1.Text + "\t";
-                    TextBox1.Text = TextBox1.Text + My.MyProject.Computer.FileSystem.GetFileInfo(file_name).Length.ToString();
-                    TextBox1.Text = TextBox1.Text + "\t";
-                    TextBox1.Text = TextBox1.Text + adler32(file_name).ToString();
-                    TextBox1.Text = TextBox1.Text + "\r\n";
+                        TextBox1.Text = TextBox1.Text + file_name.Substring(directory.Length).PadRight(38);
+                        TextBox1.Text = TextBox1.Text + Conversions.ToString(My.MyProject.Computer.FileSystem.GetFileInfo(file_name).LastWriteTimeUtc);
+                        TextBox1.Text = TextBox1.Text + "\t";
+                        TextBox1.Text = TextBox1.Text + My.MyProject.Computer.FileSystem.GetFileInfo(file_name).Length.ToString();
+                        TextBox1.Text = TextBox1.Text + "\t";
+                        TextBox1.Text = TextBox1.Text + adler32(file_name).ToString();
+                        TextBox1.Text = TextBox1.Text + "\r\n";
+                    }
                 }
-                closeFileOut();
+                finally
+                {
+                    closeFileOut();
+                }
             }
         }
 
@@ -300,7 +312,7 @@ namespace EndFaceData5
 
             TextBox1.Text = TextBox1.Text + "\r\n";
             TextBox1.Text = TextBox1.Text + regsvr32;
-            Interaction.Shell(regsvr32, Microsoft.VisualBasic.AppWinStyle.MinimizedFocus, true, 3);
+            Interaction.Shell(regsvr32, Microsoft.VisualBasic.AppWinStyle.MinimizedFocus, true);
             TextBox1.Text = TextBox1.Text + " ... Done.";
             TextBox1.Text = TextBox1.Text + "\r\n";
 
@@ -339,6 +351,9 @@ namespace EndFaceData5
             string shortCutPathDt;
             string shortCutPathSM = My.MyProject.Computer.FileSystem.SpecialDirectories.Programs;
             shortCutPathSM = shortCutPathSM + "\\" + AppName + "\\";
+            // The start-menu folder is new on a first installation, and a shortcut cannot be saved
+            // into a missing folder.
+            My.MyProject.Computer.FileSystem.CreateDirectory(shortCutPathSM);
 
             TextBox1.Text = TextBox1.Text + "\r\n";
             TextBox1.Text = TextBox1.Text + "Shortcuts added to:";
