@@ -77,6 +77,13 @@ public class FocusCheckTests : IDisposable
 		Image("1_sharp.png", 60, 200, 0);
 		Image("2_blur.png", 60, 200, 3);
 		Image("3_bright.png", 120, 250, 0);
+		using (var ramp = new Bitmap(256, 8))
+		{
+			for (int x = 0; x < 256; x++)
+				for (int y = 0; y < 8; y++)
+					ramp.SetPixel(x, y, Color.FromArgb(x, x, x));
+			ramp.Save(Path.Combine(dir, "4_ramp.png"), ImageFormat.Png);
+		}
 		StartTests.Start(form =>
 		{
 			Click(form, "but_getList");
@@ -98,6 +105,9 @@ public class FocusCheckTests : IDisposable
 			Assert.InRange(Cell(list, 0, 13), 59, 62);
 			Assert.InRange(Cell(list, 0, 14), 59, 62);
 			Assert.Equal("", list.Items[0].SubItems[2].Text);
+			// Every grey once: the median and the grey that the brightest 5% reach.
+			Assert.InRange(Cell(list, 3, 11), 127, 128);
+			Assert.InRange(Cell(list, 3, 12), 243, 244);
 		}, "Focus_Check");
 	}
 }

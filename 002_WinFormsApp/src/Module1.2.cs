@@ -1026,9 +1026,7 @@ using System.Runtime.ConstrainedExecution;
 
         internal static void Img2Bmp(_IplImage* c_src, _IplImage* c_dst2)
         {
-            // Assigning the parameter only changes the local copy, so the caller's c_dst2 is never
-            // updated. The new image is sized from the global src rather than from c_src.
-            c_dst2 = cvCreateImage(cvGetSize((void*)src), 8, 3);
+            // Converts into the caller's image, which must have c_src's size and channels.
             cvConvertScale((void*)c_src, (void*)c_dst2, 1d, 0d);
         }
 

@@ -13,13 +13,11 @@ unsafe partial class Module1
     // rescaled in place.
     cvNormalizeHist(hist, 1000.0);
 
-    var total = 0;
+    var total = 0.0;
     for (i = 0; i < hist_size_HR; i = i + 1)
     {
-      var bin = (int) cvGetReal1D(hist->bins, i);
+      var bin = cvGetReal1D(hist->bins, i);
 
-      // Each bin is truncated to an int before it is summed, so the running total can fall a few
-      // counts short of 1000 and a high pcx10 may never be reached.
       total = total + bin; // sum up percentiles
 
       // If the threshold is never reached, the loop ends without setting a value and bin 0 is
@@ -40,12 +38,12 @@ unsafe partial class Module1
 
     cvNormalizeHist(hist, 1000.0);
 
-    var total = 0;
+    var total = 0.0;
     // Same as the lower search but scans from the top bin down, so pcx10 counts from the bright
     // end; 10 gives the bin below which all but the top 1% lie.
     for (i = hist_size_HR - 1; i >= 0; i = i - 1)
     {
-      var bin = (int) cvGetReal1D(hist->bins, i);
+      var bin = cvGetReal1D(hist->bins, i);
 
       total = total + bin; // sum up percentiles
 
@@ -335,8 +333,7 @@ unsafe partial class Module1
     iPeakLeft = ipeak - 1;
     iPeakRight = ipeak + 1;
 
-    // A neighbour outside the list is marked -1. The `|| iPeak... < 0` tests come after ejw has
-    // already been called with that -1 index.
+    // A neighbour outside the list is marked -1, and is tested before ejw is called with it.
     if (iPeakLeft < 0)
     {
       iPeakLeft = 0 - 1;
@@ -349,32 +346,32 @@ unsafe partial class Module1
     var ofocusValue = 0;
     // Tries steps of 150, then 75, then 37, moving away from whichever neighbour differs by more
     // than the step. For example, peak 600 with left neighbour 400 gives 450.
-    if (ejw(a, ipeak) - ejw(a, iPeakLeft) > 150 || iPeakLeft < 0)
+    if (iPeakLeft < 0 || ejw(a, ipeak) - ejw(a, iPeakLeft) > 150)
     {
       ofocusValue = ejw(a, ipeak) - 150;
     }
     else
-    if (ejw(a, iPeakRight) - ejw(a, ipeak) > 150 || iPeakRight < 0)
+    if (iPeakRight < 0 || ejw(a, iPeakRight) - ejw(a, ipeak) > 150)
     {
       ofocusValue = ejw(a, ipeak) + 150;
     }
     else
-    if (ejw(a, ipeak) - ejw(a, iPeakLeft) > 75 || iPeakLeft < 0)
+    if (iPeakLeft < 0 || ejw(a, ipeak) - ejw(a, iPeakLeft) > 75)
     {
       ofocusValue = ejw(a, ipeak) - 75;
     }
     else
-    if (ejw(a, iPeakRight) - ejw(a, ipeak) > 75 || iPeakRight < 0)
+    if (iPeakRight < 0 || ejw(a, iPeakRight) - ejw(a, ipeak) > 75)
     {
       ofocusValue = ejw(a, ipeak) + 75;
     }
     else
-    if (ejw(a, ipeak) - ejw(a, iPeakLeft) > 37 || iPeakLeft < 0)
+    if (iPeakLeft < 0 || ejw(a, ipeak) - ejw(a, iPeakLeft) > 37)
     {
       ofocusValue = ejw(a, ipeak) - 37;
     }
     else
-    if (ejw(a, iPeakRight) - ejw(a, ipeak) > 37 || iPeakRight < 0)
+    if (iPeakRight < 0 || ejw(a, iPeakRight) - ejw(a, ipeak) > 37)
     {
       ofocusValue = ejw(a, ipeak) + 37;
     }

@@ -124,7 +124,8 @@ internal partial class Module1
 			direction = 0;
 		}
 		*(sbyte*)((nint)self + 24 + motor) = (sbyte)direction;
-		*(int*)((nint)self + 28 + motor * 4) = 1000 / speed / micro_steps / 2;
+		// A stopped motor (speed 0) or one with no micro-steps has no step delay.
+		*(int*)((nint)self + 28 + motor * 4) = speed == 0 || micro_steps == 0 ? 0 : 1000 / speed / micro_steps / 2;
 	}
 
 	/// <summary>
@@ -165,10 +166,13 @@ internal partial class Module1
 
 	/// <summary>
 	/// Allocates the buffer that ComputeFocusScore fills. Its width and height match the camera
-	/// image. It must be created again whenever the camera image changes size.
+	/// image. It must be created again whenever the camera image changes size; the previous one is
+	/// released.
 	/// </summary>
 	internal unsafe static void CreateFocusImage(Pre_analyse* self)
 	{
+		_IplImage* old = camFocus;
+		cvReleaseImage(&old);
 		camFocus = cvCreateImage(cvSize(*(int*)((nint)src_cam + 40), *(int*)((nint)src_cam + 44)), -2147483632, 1);
 	}
 

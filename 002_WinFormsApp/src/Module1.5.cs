@@ -438,8 +438,6 @@ internal unsafe partial class Module1
 	internal static int ejg(FocusAnalysis* a)
 	{
 		src_cam = src_cam_m;
-		_IplImage* old = camFocus;
-		cvReleaseImage(&old);
 		CreateFocusImage(null);
 		a->sharp1 = ComputeFocusScore(null);
 		double min, max;
