@@ -44,12 +44,16 @@ public class StartTests
 
 	// Answers the next file dialog that opens with this file name and its Save or Open button.
 	// The file's folder should hold no images: Mono's dialog can hang closing while it makes
-	// thumbnails.
-	internal static void AcceptFileDialog(string fileName) => OnNextForm("DialogForm", dialog =>
+	// thumbnails. It opens in the desktop folder, which must exist, as on Windows.
+	internal static void AcceptFileDialog(string fileName)
 	{
-		dialog.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = fileName;
-		dialog.Controls.OfType<Button>().First(b => b.Text == "Save" || b.Text == "Open").PerformClick();
-	});
+		System.IO.Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Desktop));
+		OnNextForm("DialogForm", dialog =>
+		{
+			dialog.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = fileName;
+			dialog.Controls.OfType<Button>().First(b => b.Text == "Save" || b.Text == "Open").PerformClick();
+		});
+	}
 
 	// Answers the next message box with OK and gives its caption.
 	internal static Func<string> AnswerMessageBox()
