@@ -23,6 +23,3 @@ namespace cv
 }
 
 [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct CvMatrix { }
-namespace cv
-{
-}

@@ -186,10 +186,10 @@ internal unsafe partial class Module1
 		return GetPeakFocusOffset(a, FindMaxFocusIndex(a));
 	}
 
-	/// <summary>The motor position of edge i; 0 outside the list.</summary>
+	/// <summary>The motor position of edge i.</summary>
 	internal static int ejw(FocusLList* a, int i)
 	{
-		return i < 0 || i >= a->eCount ? 0 : a->ePosition[i];
+		return a->ePosition[i];
 	}
 
 	/// <summary>The focus value of edge i.</summary>

@@ -56,16 +56,11 @@ internal unsafe struct Sys_Cnfg
 	[FieldOffset(1928)] public fixed sbyte RecentBatchSerial[5 * PathLength];
 }
 
-/// <summary>Three motors: speeds, micro steps, directions, step delays, then the positions at 64.</summary>
-[StructLayout(LayoutKind.Explicit, Size = 76)]
-internal unsafe struct Motors
-{
-	[FieldOffset(0)] public fixed int speed[3];
-	[FieldOffset(12)] public fixed int micro_steps[3];
-	[FieldOffset(24)] public fixed sbyte direction[3];
-	[FieldOffset(28)] public fixed int step_delay[3];
-	[FieldOffset(64)] public fixed int position[3];
-}
+/// <summary>
+/// Three motors, read by byte offset: speeds at 0, micro steps at 12, directions at 24, step
+/// delays at 28, positions at 64.
+/// </summary>
+[StructLayout(LayoutKind.Sequential, Size = 76)] internal struct Motors { }
 
 /// <summary>The method index, the slot counter at 1212 and a row of five doubles a method at 1216.</summary>
 [StructLayout(LayoutKind.Explicit, Size = 2016)]
