@@ -1,6 +1,6 @@
 // Stand-in for the C++/CLI runtime's module plumbing (<CrtImplementationDetails>) that
-// Module1.2.cs drives: the language-support object, the module marker, the load progress,
-// the DllMain, vcclrit and startup state, the exit lists and the helpers they call.
+// Module1.CrtAndOpenCv.cs drives: the language-support object, the module marker, the load
+// progress, the DllMain, vcclrit and startup state, the exit lists and the helpers they call.
 using System;
 using System.Runtime.InteropServices;
 using System.Threading;

@@ -1,6 +1,6 @@
 // Replacement for the parts of OpenCV's C API that Debian's OpenCV 4.6 no longer serves:
 // the capture functions of videoio and cvLoadImage of imgcodecs, written over OpenCV's C++ API
-// (cv::VideoCapture, cv::imread). Built by 002_WinFormsApp/WinFormsApp.csproj.
+// (cv::VideoCapture, cv::imread). Built by WinFormsApp/WinFormsApp.csproj.
 #include <opencv2/core/core_c.h>
 #include <opencv2/imgcodecs.hpp>
 #include <opencv2/videoio.hpp>
