@@ -13,13 +13,13 @@ namespace App
 	}
 }
 
-namespace f
+namespace CrtImplementationDetails
 {
 	[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct LanguageSupport { }
 	internal class ThisModule { }
 }
 
-[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct NativeHandle { }
+[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct gcroot { }
 
 internal enum __enative_startup_state { __uninitialized, __initializing, __initialized }
 
@@ -28,44 +28,33 @@ internal unsafe partial class Module1
 	internal static uint __native_dllmain_reason = uint.MaxValue;
 	internal static uint __native_vcclrit_reason = uint.MaxValue;
 	internal static __enative_startup_state __native_startup_state;
-	// azy: native exit pending; azz: app domain unloading; baa: process exit pending;
-	// bab: modules loaded in the process; baj: C runtime started.
-	internal static bool azy, azz, baa, baj;
-	internal static int bab;
-	internal static std._Fac_node* bcf;
+	internal static bool NativeExitPending, AppDomainUnloading, ProcessExitPending, CRuntimeStarted;
+	internal static int LoadedModuleCount;
+	internal static std._Fac_node* FacetList;
 	// The process exit list (begin, end, capacity) and the app domain's.
-	internal static delegate*<void>* bds, bdt;
-	internal static uint bdr;
+	internal static delegate*<void>* __onexitbegin_m, __onexitend_m;
+	internal static uint __exit_list_size_m;
 	internal static delegate*<void>* __onexitbegin_app_domain, __onexitend_app_domain;
 	internal static uint __exit_list_size_app_domain;
 	// The GC handle of the lock object and its holder count.
-	internal static void* bdu;
-	internal static int bdv;
+	internal static void* ManagedSlot;
+	internal static int SlotCount;
 	static readonly object lockit = new object();
 
-	internal static bool dyj() { return IsDllMainAttach(); }
-
-	internal static bool dyk() { return !HasDllMainReason(); }
-
-	internal static void dyn()
+	internal static void MarkNativeInitialized()
 	{
 		__native_startup_state = __enative_startup_state.__initialized;
-		baj = true;
+		CRuntimeStarted = true;
 	}
 
-	internal static void dzb(f.LanguageSupport* self)
+	internal static void InitializeNative(CrtImplementationDetails.LanguageSupport* self)
 	{
-		dyn();
+		MarkNativeInitialized();
 		_initatexit_m();
 		_initatexit_app_domain();
 		ReportRegistrationFailure(self);
 		ProgressCount = 1;
-		azy = true;
-	}
-
-	internal static void dze()
-	{
-		RunNativeShutdown(null);
+		NativeExitPending = true;
 	}
 
 	static void RunExitList(delegate*<void>* begin, delegate*<void>* end)
@@ -80,8 +69,8 @@ internal unsafe partial class Module1
 
 	internal static void _exit_callback()
 	{
-		RunExitList(bds, bdt);
-		bdt = bds;
+		RunExitList(__onexitbegin_m, __onexitend_m);
+		__onexitend_m = __onexitbegin_m;
 	}
 
 	internal static void _app_exit_callback()
@@ -90,42 +79,42 @@ internal unsafe partial class Module1
 		__onexitend_app_domain = __onexitbegin_app_domain;
 	}
 
-	internal static void eah(std._Fac_node* node) { }
+	internal static void ReleaseFacNode(std._Fac_node* node) { }
 
-	internal static void eao(object value)
+	internal static void AllocManagedSlot(object value)
 	{
-		bdu = GCHandle.ToIntPtr(GCHandle.Alloc(value)).ToPointer();
+		ManagedSlot = GCHandle.ToIntPtr(GCHandle.Alloc(value)).ToPointer();
 	}
 
-	internal static object eap()
+	internal static object GetManagedSlotTarget()
 	{
-		return bdu == null ? null : GCHandle.FromIntPtr(new IntPtr(bdu)).Target;
+		return ManagedSlot == null ? null : GCHandle.FromIntPtr(new IntPtr(ManagedSlot)).Target;
 	}
 
-	internal static void eaq()
+	internal static void FreeManagedSlot()
 	{
-		if (bdu != null)
-			GCHandle.FromIntPtr(new IntPtr(bdu)).Free();
-		bdu = null;
+		if (ManagedSlot != null)
+			GCHandle.FromIntPtr(new IntPtr(ManagedSlot)).Free();
+		ManagedSlot = null;
 	}
 
-	internal static void fbl(string message, Exception inner)
+	internal static void ThrowModuleLoadException(string message, Exception inner)
 	{
 		throw new TypeLoadException(message, inner);
 	}
 
-	internal static void fbn(Exception inner, Exception nested)
+	internal static void ThrowModuleUnloadException(Exception inner, Exception nested)
 	{
 		throw new TypeLoadException("The C++ module failed to unload.", nested ?? inner);
 	}
 
-	internal static void fbo(EventHandler handler)
+	internal static void RegisterUnloadHandler(EventHandler handler)
 	{
 		AppDomain.CurrentDomain.DomainUnload += handler;
 		AppDomain.CurrentDomain.ProcessExit += handler;
 	}
 
-	internal static void fbv(int lockKind) { Monitor.Enter(lockit); }
+	internal static void EnterLockit(int lockKind) { Monitor.Enter(lockit); }
 
-	internal static void fbw(int lockKind) { Monitor.Exit(lockit); }
+	internal static void ExitLockit(int lockKind) { Monitor.Exit(lockit); }
 }

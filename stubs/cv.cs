@@ -4,8 +4,8 @@ using System.Runtime.InteropServices;
 
 namespace cv
 {
-	[StructLayout(LayoutKind.Sequential, Size = 32)] internal struct Matrix { }
-	[StructLayout(LayoutKind.Sequential, Size = 280)] internal struct MatrixND { }
+	[StructLayout(LayoutKind.Sequential, Size = 32)] internal struct Mat { }
+	[StructLayout(LayoutKind.Sequential, Size = 280)] internal struct MatND { }
 	[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct SparseMat { }
 	[StructLayout(LayoutKind.Sequential, Size = 12)] internal struct SparseMatConstIterator { }
 	[StructLayout(LayoutKind.Sequential, Size = 12)] internal struct SparseMatIterator { }
@@ -15,8 +15,8 @@ namespace cv
 	[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct Point2i { }
 	[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct Size2i { }
 	[StructLayout(LayoutKind.Sequential, Size = 16)] internal struct Rect2i { }
-	[StructLayout(LayoutKind.Sequential, Size = 32)] internal struct Vector4d { }
-	[StructLayout(LayoutKind.Sequential, Size = 32)] internal struct go { }
+	[StructLayout(LayoutKind.Sequential, Size = 32)] internal struct Vec4d { }
+	[StructLayout(LayoutKind.Sequential, Size = 32)] internal struct Scalar { }
 	[StructLayout(LayoutKind.Sequential, Size = 56)] internal struct iv { }
 	[StructLayout(LayoutKind.Sequential, Size = 28)] internal struct KeyPoint { }
 	[StructLayout(LayoutKind.Sequential, Size = 40)] internal struct Exception { }

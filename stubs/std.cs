@@ -1,6 +1,6 @@
 // Stand-in for the internals of MSVC's C++ standard library (namespace std) that Module1 and
 // std/ call: the checked-iterator bases, the vector and its iterator, the locale facet list,
-// the exception types and the stream handles, as empty structs of the 32-bit layout.
+// the exception types and the streams, as empty structs of the 32-bit layout.
 using System.Runtime.InteropServices;
 
 namespace std
@@ -18,38 +18,38 @@ namespace std
 	[StructLayout(LayoutKind.Sequential, Size = 1)] internal struct jl { }
 	[StructLayout(LayoutKind.Sequential, Size = 1)] internal struct jp { }
 	[StructLayout(LayoutKind.Sequential, Size = 1)] internal struct jv { }
-	[StructLayout(LayoutKind.Sequential, Size = 24)] internal struct VectorBase { }
-	[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct VectorIterator { }
+	[StructLayout(LayoutKind.Sequential, Size = 24)] internal struct vector { }
+	[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct _Vector_iterator { }
 	[StructLayout(LayoutKind.Sequential, Size = 24)] internal struct auy { }
-	[StructLayout(LayoutKind.Sequential, Size = 24)] internal struct auz { }
-	[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct ava { }
-	[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct avb { }
+	[StructLayout(LayoutKind.Sequential, Size = 24)] internal struct _Vector_val { }
+	[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct _Vector_const_iterator { }
+	[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct _Ranit { }
 	[StructLayout(LayoutKind.Sequential, Size = 1)] internal struct kj { }
 	internal struct _Scalar_ptr_iterator_tag { }
 	internal struct _Range_checked_iterator_tag { }
 	internal struct _Different_checked_iterator_base_type_tag { }
-	[StructLayout(LayoutKind.Sequential, Size = 88)] internal struct FileHandle { }
+	[StructLayout(LayoutKind.Sequential, Size = 88)] internal struct basic_ofstream { }
 	[StructLayout(LayoutKind.Sequential, Size = 88)]
-	internal struct BufferHandle { [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct sentry { } }
+	internal struct basic_ostream { [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct sentry { } }
 }
 
 internal unsafe partial class Module1
 {
 	// std::string (28 bytes in the 32-bit build): the text sits inline at 4 while the capacity
 	// at 24 is below 16, else at the pointer stored at 4; the length is at 20.
-	internal static sbyte* fbt(std.CopyableBlock* self)
+	internal static sbyte* GetStringText(std.basic_string* self)
 	{
 		byte* p = (byte*)self;
 		return *(int*)(p + 24) < 16 ? (sbyte*)(p + 4) : (sbyte*)(nint)(*(int*)(p + 4));
 	}
 
-	internal static void fbr(std.CopyableBlock* self, std.CopyableBlock* other)
+	internal static void AssignString(std.basic_string* self, std.basic_string* other)
 	{
 		if (self != other)
 			*self = *other;
 	}
 
-	internal static void fbs(std.CopyableBlock* self)
+	internal static void ResetString(std.basic_string* self)
 	{
 		*(int*)((byte*)self + 20) = 0;
 		*(int*)((byte*)self + 24) = 15;
@@ -57,16 +57,16 @@ internal unsafe partial class Module1
 	}
 
 	// CvMatrix::addref: raises the reference count of the CvMat it wraps.
-	internal static void ebv(CvMatrix* self)
+	internal static void AddCvMatrixRef(CvMatrix* self)
 	{
 		int* mat = (int*)(nint)(*(int*)self);
 		if (mat != null && mat[2] != 0)
-			fcb(mat[2], 1);
+			AtomicAdd(mat[2], 1);
 	}
 
 	// cv::Mat::create for the 32-bit header: flags, rows, cols, step, data, refcount,
 	// datastart, dataend; the reference count sits after the data.
-	internal static void edu(cv.Matrix* self, int rows, int cols, int type)
+	internal static void AllocateMatData(cv.Mat* self, int rows, int cols, int type)
 	{
 		int elemSize = (((type & 504) >> 3) + 1) << ((0xFA50 >> ((type & 7) * 2)) & 3);
 		int size = rows * cols * elemSize;
@@ -83,37 +83,37 @@ internal unsafe partial class Module1
 		m[7] = m[4] + size;
 	}
 
-	internal static void ezk(std.auz* self) { ClearBuffer((std.VectorBase*)self); }
+	internal static void TidyVector(std._Vector_val* self) { ClearBuffer((std.vector*)self); }
 
-	internal static void ezn() { throw new System.InvalidOperationException("vector<T> too long"); }
+	internal static void ThrowVectorTooLong() { throw new System.InvalidOperationException("vector<T> too long"); }
 
-	internal static void ezt(sbyte* first, sbyte* last, std.BufferAllocator* allocator)
+	internal static void DestroyRange(sbyte* first, sbyte* last, std.allocator* allocator)
 	{
 		DeallocateBuffer(first, last, allocator, SelectPtrIteratorTag(&first, &last));
 	}
 
-	internal static sbyte* ezv(std.VectorIterator first, std.VectorIterator last, sbyte* dest, std.BufferAllocator* allocator)
+	internal static sbyte* CopyIteratorRange(std._Vector_iterator first, std._Vector_iterator last, sbyte* dest, std.allocator* allocator)
 	{
 		return CopyBytes(GetIteratorPointer(&first), GetIteratorPointer(&last), dest, allocator, default(std._Scalar_ptr_iterator_tag), default(std._Range_checked_iterator_tag));
 	}
 
 	// CV_XADD: adds delta to the count at the address and returns the count before.
-	internal static int fcb(int address, int delta)
+	internal static int AtomicAdd(int address, int delta)
 	{
 		return System.Threading.Interlocked.Add(ref *(int*)(nint)address, delta) - delta;
 	}
 
-	internal static void fcf(int address) { @delete((void*)(nint)address); }
+	internal static void FreeData(int address) { @delete((void*)(nint)address); }
 
-	internal static void fef(std.FileHandle* self, int mode) { *self = default(std.FileHandle); }
+	internal static void InitOfstream(std.basic_ofstream* self, int mode) { *self = default(std.basic_ofstream); }
 
-	internal static void fdv(std.FileHandle* self) { *self = default(std.FileHandle); }
+	internal static void ReleaseOfstream(std.basic_ofstream* self) { *self = default(std.basic_ofstream); }
 
-	internal static void feb(std.BufferHandle* self) { *self = default(std.BufferHandle); }
+	internal static void ReleaseOstream(std.basic_ostream* self) { *self = default(std.basic_ostream); }
 
-	internal static void fes(std.BufferAllocator* self, sbyte* pointer, uint count) { @delete(pointer); }
+	internal static void Deallocate(std.allocator* self, sbyte* pointer, uint count) { @delete(pointer); }
 
-	internal static sbyte* fet(std.BufferAllocator* self, uint count) { return (sbyte*)@new(count); }
+	internal static sbyte* Allocate(std.allocator* self, uint count) { return (sbyte*)@new(count); }
 
-	internal static uint feu(std.BufferAllocator* self) { return int.MaxValue; }
+	internal static uint MaxAllocSize(std.allocator* self) { return int.MaxValue; }
 }

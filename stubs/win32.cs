@@ -4,24 +4,24 @@ using System;
 using System.Drawing;
 using System.Runtime.InteropServices;
 
-[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct WindowHandle { }
-[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct DeviceContext { }
+[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct HWND__ { }
+[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct HDC__ { }
 [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct _GUID { }
 
 internal unsafe partial class Module1
 {
-	internal static DeviceContext* GetDC(WindowHandle* hWnd)
+	internal static HDC__* GetDC(HWND__* hWnd)
 	{
-		return (DeviceContext*)GCHandle.ToIntPtr(GCHandle.Alloc(Graphics.FromHwnd((IntPtr)hWnd))).ToPointer();
+		return (HDC__*)GCHandle.ToIntPtr(GCHandle.Alloc(Graphics.FromHwnd((IntPtr)hWnd))).ToPointer();
 	}
 
-	internal static int GetDeviceCaps(DeviceContext* hdc, int index)
+	internal static int GetDeviceCaps(HDC__* hdc, int index)
 	{
 		var graphics = (Graphics)GCHandle.FromIntPtr((IntPtr)hdc).Target;
 		return (int)(index == 88 ? graphics.DpiX : graphics.DpiY);
 	}
 
-	internal static int ReleaseDC(WindowHandle* hWnd, DeviceContext* hdc)
+	internal static int ReleaseDC(HWND__* hWnd, HDC__* hdc)
 	{
 		GCHandle handle = GCHandle.FromIntPtr((IntPtr)hdc);
 		((Graphics)handle.Target).Dispose();
@@ -29,7 +29,7 @@ internal unsafe partial class Module1
 		return 1;
 	}
 
-	internal static int MessageBoxW(WindowHandle* hWnd, char* text, char* caption, uint type)
+	internal static int MessageBoxW(HWND__* hWnd, char* text, char* caption, uint type)
 	{
 		return (int)System.Windows.Forms.MessageBox.Show(new string(text), new string(caption), (System.Windows.Forms.MessageBoxButtons)(type & 15));
 	}

@@ -7,72 +7,72 @@ internal partial class Module1
 {
 	internal unsafe static void RunFindDefectsOnFiberM3(Find_Defects_On_Fiber_M3* self)
 	{
-		eth((MethodN*)self);
+		RunMethod((MethodN*)self);
 	}
 
 	internal unsafe static void RunFindDefectsOnFiberM4(Find_Defects_On_Fiber_M4* self)
 	{
-		eth((MethodN*)self);
+		RunMethod((MethodN*)self);
 	}
 
 	internal unsafe static void RunFindDefectsOffFiberM5(Find_Defects_Off_Fiber_M5* self)
 	{
-		eth((MethodN*)self);
+		RunMethod((MethodN*)self);
 	}
 
 	internal unsafe static void RunFindDefectsOffFiberM6(Find_Defects_Off_Fiber_M6* self)
 	{
-		eth((MethodN*)self);
+		RunMethod((MethodN*)self);
 	}
 
 	internal unsafe static void RunFindScratchesM7(Find_Scratches_M7* self)
 	{
-		eth((MethodN*)self);
+		RunMethod((MethodN*)self);
 	}
 
 	internal unsafe static void RunFindScratchesM8(Find_Scratches_M8* self)
 	{
-		eth((MethodN*)self);
+		RunMethod((MethodN*)self);
 	}
 
 	internal unsafe static void RunEqualizeLightingM9(Equalize_Lighting_M9* self)
 	{
-		eth((MethodN*)self);
+		RunMethod((MethodN*)self);
 	}
 
 	internal unsafe static void RunFindLightSourceM10(Find_Light_Source_M10* self)
 	{
-		eth((MethodN*)self);
+		RunMethod((MethodN*)self);
 	}
 
 	internal unsafe static void RunFindBrightAverageM11(Find_Bright_Average_M11* self)
 	{
-		eth((MethodN*)self);
+		RunMethod((MethodN*)self);
 	}
 
 	internal unsafe static void RunFindThresholdsM12(Find_Thresholds_M12* self)
 	{
-		eth((MethodN*)self);
+		RunMethod((MethodN*)self);
 	}
 
 	internal unsafe static void RunVerifySpotContrastM13(Verify_Spot_Contrast_M13* self)
 	{
-		eth((MethodN*)self);
+		RunMethod((MethodN*)self);
 	}
 
 	internal unsafe static void RunFindFiberM14(Find_Fiber_M14* self)
 	{
-		eth((MethodN*)self);
+		RunMethod((MethodN*)self);
 	}
 
 	internal unsafe static void RunFindFiberM15(Find_Fiber_M15* self)
 	{
-		eth((MethodN*)self);
+		RunMethod((MethodN*)self);
 	}
 
 	internal unsafe static void RunFindFiberM16(Find_Fiber_M16* self)
 	{
-		eth((MethodN*)self);
+		RunMethod((MethodN*)self);
 	}
 
 	/// <summary>
@@ -201,7 +201,7 @@ internal partial class Module1
 
 	internal unsafe static void DisposeSysConfig(Sys_Cnfg* self)
 	{
-		fdv((FileHandle*)((nint)self + 20));
+		ReleaseOfstream((basic_ofstream*)((nint)self + 20));
 	}
 
 	internal unsafe static int BoolToInt(Sys_Cnfg* self, [MarshalAs(UnmanagedType.U1)] bool NN)
@@ -212,7 +212,7 @@ internal partial class Module1
 
 	internal unsafe static void FreeSysConfigBuffer(Sys_Cnfg* self)
 	{
-		feb((BufferHandle*)((nint)self + 20));
+		ReleaseOstream((basic_ostream*)((nint)self + 20));
 	}
 
 	internal unsafe static int GetScopeProfileCount(Scope_Profile* self, int w, int h, sbyte* suffix)
@@ -246,19 +246,19 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool IsSentryActive(BufferHandle.sentry* self)
+	internal unsafe static bool IsSentryActive(basic_ostream.sentry* self)
 	{
 		bool result = *(byte*)((nint)self + 4) != 0;
 		return result;
 	}
 
-	internal unsafe static int AppendString200(d.Buffer200* _Dest, sbyte* _Source)
+	internal unsafe static int AppendString200(Buffer200* _Dest, sbyte* _Source)
 	{
 		int result = strcat_s((sbyte*)_Dest, 200u, _Source);
 		return result;
 	}
 
-	internal unsafe static int CopyString10(d.el* _Dest, sbyte* _Source)
+	internal unsafe static int CopyString10(Buffer10* _Dest, sbyte* _Source)
 	{
 		int result = strcpy_s((sbyte*)_Dest, 10u, _Source);
 		return result;
@@ -452,13 +452,13 @@ internal partial class Module1
 	/// <summary>
 	/// Counts the used bytes between the first pointer (byte 12) and the last pointer (byte 16).
 	/// </summary>
-	internal unsafe static uint GetUsedSize(VectorBase* self)
+	internal unsafe static uint GetUsedSize(vector* self)
 	{
 		uint result = (uint)(*(int*)((nint)self + 16) - *(int*)((nint)self + 12));
 		return result;
 	}
 
-	internal unsafe static sbyte* GetBufferAt(VectorBase* self, uint _Pos)
+	internal unsafe static sbyte* GetBufferAt(vector* self, uint _Pos)
 	{
 		// The position must be below the used size, otherwise the CRT invalid-parameter handler is
 		// raised.
@@ -472,25 +472,25 @@ internal partial class Module1
 
 	internal unsafe static void ReleaseVectorBase(auy* self)
 	{
-		ezk((auz*)self);
+		TidyVector((_Vector_val*)self);
 	}
 
-	internal unsafe static VectorIterator* AssignBeginIterator(VectorBase* self, VectorIterator* iterator)
+	internal unsafe static _Vector_iterator* AssignBeginIterator(vector* self, _Vector_iterator* iterator)
 	{
 		InitIterator(iterator, (sbyte*)*(int*)((nint)self + 12), (_Container_base_aux*)self);
-		VectorIterator* result = iterator;
+		_Vector_iterator* result = iterator;
 		return result;
 	}
 
-	internal unsafe static VectorIterator* AssignEndIterator(VectorBase* self, VectorIterator* iterator)
+	internal unsafe static _Vector_iterator* AssignEndIterator(vector* self, _Vector_iterator* iterator)
 	{
 		InitIterator(iterator, (sbyte*)*(int*)((nint)self + 16), (_Container_base_aux*)self);
-		VectorIterator* result = iterator;
+		_Vector_iterator* result = iterator;
 		return result;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool ReserveBuffer(VectorBase* self, uint _Capacity)
+	internal unsafe static bool ReserveBuffer(vector* self, uint _Capacity)
 	{
 		*(int*)((nint)self + 12) = 0;
 		*(int*)((nint)self + 16) = 0;
@@ -504,11 +504,11 @@ internal partial class Module1
 		{
 			if (GetCapacity(self) < _Capacity)
 			{
-				ezn();
+				ThrowVectorTooLong();
 			}
 			else
 			{
-				*(int*)((nint)self + 12) = (int)fet((BufferAllocator*)((nint)self + 8), _Capacity);
+				*(int*)((nint)self + 12) = (int)Allocate((allocator*)((nint)self + 8), _Capacity);
 				*(int*)((nint)self + 16) = *(int*)((nint)self + 12);
 				*(int*)((nint)self + 20) = *(int*)((nint)self + 12) + (int)_Capacity;
 			}
@@ -521,32 +521,32 @@ internal partial class Module1
 	/// Frees the storage only if it was allocated, then zeroes the pointers. Calling it again is
 	/// harmless.
 	/// </summary>
-	internal unsafe static void ClearBuffer(VectorBase* self)
+	internal unsafe static void ClearBuffer(vector* self)
 	{
 		if (*(int*)((nint)self + 12) != 0)
 		{
 			DeallocateRange(self, (sbyte*)*(int*)((nint)self + 12), (sbyte*)*(int*)((nint)self + 16));
-			fes((BufferAllocator*)((nint)self + 8), (sbyte*)*(int*)((nint)self + 12), (uint)(*(int*)((nint)self + 20) - *(int*)((nint)self + 12)));
+			Deallocate((allocator*)((nint)self + 8), (sbyte*)*(int*)((nint)self + 12), (uint)(*(int*)((nint)self + 20) - *(int*)((nint)self + 12)));
 		}
 		*(int*)((nint)self + 12) = 0;
 		*(int*)((nint)self + 16) = 0;
 		*(int*)((nint)self + 20) = 0;
 	}
 
-	internal unsafe static uint GetCapacity(VectorBase* self)
+	internal unsafe static uint GetCapacity(vector* self)
 	{
-		uint result = feu((BufferAllocator*)((nint)self + 8));
+		uint result = MaxAllocSize((allocator*)((nint)self + 8));
 		return result;
 	}
 
-	internal unsafe static void DeallocateRange(VectorBase* self, sbyte* _First, sbyte* _Last)
+	internal unsafe static void DeallocateRange(vector* self, sbyte* _First, sbyte* _Last)
 	{
-		ezt(_First, _Last, (BufferAllocator*)((nint)self + 8));
+		DestroyRange(_First, _Last, (allocator*)((nint)self + 8));
 	}
 
-	internal unsafe static VectorIterator* InitIterator(VectorIterator* self, sbyte* _Ptr, _Container_base_aux* _Pvector)
+	internal unsafe static _Vector_iterator* InitIterator(_Vector_iterator* self, sbyte* _Ptr, _Container_base_aux* _Pvector)
 	{
-		InitIteratorBase((ava*)self);
+		InitIteratorBase((_Vector_const_iterator*)self);
 		// The iterator pointer must lie within [first, last] of its owning vector. One past the
 		// end is allowed.
 		if (_Pvector == null || (uint)(*(int*)((nint)_Pvector + 12)) > (nuint)(nint)_Ptr || !((nuint)(nint)_Ptr <= (uint)(*(int*)((nint)_Pvector + 16))))
@@ -558,25 +558,25 @@ internal partial class Module1
 		return self;
 	}
 
-	internal unsafe static ava* InitIteratorBase(ava* self)
+	internal unsafe static _Vector_const_iterator* InitIteratorBase(_Vector_const_iterator* self)
 	{
-		InitIteratorBaseTag((avb*)self);
+		InitIteratorBaseTag((_Ranit*)self);
 		return self;
 	}
 
-	internal unsafe static avb* InitIteratorBaseTag(avb* self)
+	internal unsafe static _Ranit* InitIteratorBaseTag(_Ranit* self)
 	{
 		InitIteratorAux((_Iterator_base_aux*)self);
 		return self;
 	}
 
-	internal unsafe static sbyte* CopyRangeTo(VectorBase* self, VectorIterator _First, VectorIterator _Last, sbyte* _Ptr)
+	internal unsafe static sbyte* CopyRangeTo(vector* self, _Vector_iterator _First, _Vector_iterator _Last, sbyte* _Ptr)
 	{
-		sbyte* result = ezv(_First, _Last, _Ptr, (BufferAllocator*)((nint)self + 8));
+		sbyte* result = CopyIteratorRange(_First, _Last, _Ptr, (allocator*)((nint)self + 8));
 		return result;
 	}
 
-	internal unsafe static kj* InitAllocatorRef(kj* self, BufferAllocator* allocator)
+	internal unsafe static kj* InitAllocatorRef(kj* self, allocator* allocator)
 	{
 		return self;
 	}
@@ -587,24 +587,24 @@ internal partial class Module1
 		return result;
 	}
 
-	internal unsafe static void DeallocateBuffer(sbyte* _First, sbyte* _Last, BufferAllocator* _Al, _Scalar_ptr_iterator_tag tag)
+	internal unsafe static void DeallocateBuffer(sbyte* _First, sbyte* _Last, allocator* _Al, _Scalar_ptr_iterator_tag tag)
 	{
 	}
 
-	internal unsafe static sbyte* GetIteratorPointer(VectorIterator* _It)
+	internal unsafe static sbyte* GetIteratorPointer(_Vector_iterator* _It)
 	{
 		_Different_checked_iterator_base_type_tag tag = default(_Different_checked_iterator_base_type_tag);
 		sbyte* result = GetCheckedPointer(_It, tag);
 		return result;
 	}
 
-	internal unsafe static _Scalar_ptr_iterator_tag SelectPtrIteratorTagFromIt(VectorIterator* iterator, sbyte** pointer)
+	internal unsafe static _Scalar_ptr_iterator_tag SelectPtrIteratorTagFromIt(_Vector_iterator* iterator, sbyte** pointer)
 	{
 		_Scalar_ptr_iterator_tag result = default(_Scalar_ptr_iterator_tag);
 		return result;
 	}
 
-	internal unsafe static sbyte* CopyBytes(sbyte* _First, sbyte* _Last, sbyte* _Dest, BufferAllocator* allocator, _Scalar_ptr_iterator_tag iteratorTag, _Range_checked_iterator_tag checkedTag)
+	internal unsafe static sbyte* CopyBytes(sbyte* _First, sbyte* _Last, sbyte* _Dest, allocator* allocator, _Scalar_ptr_iterator_tag iteratorTag, _Range_checked_iterator_tag checkedTag)
 	{
 		// Copies with memmove_s, so overlapping ranges are handled. It returns _Dest + length. For
 		// an empty range it copies nothing and returns _Dest.
@@ -619,13 +619,13 @@ internal partial class Module1
 		return result;
 	}
 
-	internal unsafe static sbyte* GetCheckedPointer(VectorIterator* _It, _Different_checked_iterator_base_type_tag tag)
+	internal unsafe static sbyte* GetCheckedPointer(_Vector_iterator* _It, _Different_checked_iterator_base_type_tag tag)
 	{
 		sbyte* result = GetIteratorPtr(_It);
 		return result;
 	}
 
-	internal unsafe static sbyte* GetIteratorPtr(VectorIterator* self)
+	internal unsafe static sbyte* GetIteratorPtr(_Vector_iterator* self)
 	{
 		sbyte* result = (sbyte*)*(int*)((nint)self + 4);
 		return result;
@@ -633,21 +633,21 @@ internal partial class Module1
 
 	internal unsafe static void DestroyWriterF(Result_WriterF* self)
 	{
-		feb((BufferHandle*)self);
+		ReleaseOstream((basic_ostream*)self);
 	}
 
 	internal unsafe static Result_WriterF* InitWriterF(Result_WriterF* self)
 	{
-		fef((FileHandle*)self, 1);
+		InitOfstream((basic_ofstream*)self, 1);
 		return self;
 	}
 
 	internal unsafe static void ReleaseWriterF(Result_WriterF* self)
 	{
-		fdv((FileHandle*)self);
+		ReleaseOfstream((basic_ofstream*)self);
 	}
 
-	internal unsafe static int CopyStringTo31(d.avm* _Dest, sbyte* _Source)
+	internal unsafe static int CopyStringTo31(Buffer31* _Dest, sbyte* _Source)
 	{
 		int result = strcpy_s((sbyte*)_Dest, 31u, _Source);
 		return result;
@@ -659,7 +659,7 @@ internal partial class Module1
 
 	internal unsafe static Scope* InitScope(Scope* self)
 	{
-		fbe(self);
+		LoadScope(self);
 		return self;
 	}
 
@@ -696,7 +696,7 @@ internal partial class Module1
 		int moved = 0;
 		while (moved < count)
 		{
-			strcpy_s((d.Buffer30*)((nint)self + 8 + target * 30), (sbyte*)((nint)self + 8 + source * 30));
+			strcpy_s((Buffer30*)((nint)self + 8 + target * 30), (sbyte*)((nint)self + 8 + source * 30));
 			*(int*)((nint)self + 608 + target * 4) = *(int*)((nint)self + 608 + source * 4);
 			*(int*)((nint)self + 688 + target * 4) = *(int*)((nint)self + 688 + source * 4);
 			*(double*)((nint)self + 768 + target * 8) = *(double*)((nint)self + 768 + source * 8);

@@ -79,16 +79,17 @@ using System.Runtime.ConstrainedExecution;
         [return: MarshalAs(UnmanagedType.U1)]
         internal static bool ShouldRunNativeExit()
         {
-            // The native exit runs in two cases: when the first mode is active and azy is clear,
-            // or when the second mode is active, baa is clear and startup has not begun.
-            return (dyj() && !azy) ||
-                   (dyk() && !baa && __native_startup_state == __enative_startup_state.__uninitialized);
+            // The native exit runs in two cases: when DllMain is attaching and no native exit is
+            // pending, or when no DllMain reason is recorded, no process exit is pending and
+            // startup has not begun.
+            return (IsDllMainAttach() && !NativeExitPending) ||
+                   (!HasDllMainReason() && !ProcessExitPending && __native_startup_state == __enative_startup_state.__uninitialized);
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         internal static bool IsAppDomainUnloading()
         {
-            return azz;
+            return AppDomainUnloading;
         }
 
         internal static void ResetExitCounter()
@@ -126,17 +127,17 @@ using System.Runtime.ConstrainedExecution;
             LastProgressState = App.Progress.State.Uninitialized;
         }
 
-        internal static void ReportInitFailure(f.LanguageSupport* self)
+        internal static void ReportInitFailure(CrtImplementationDetails.LanguageSupport* self)
         {
-            SetGCHandleTarget((NativeHandle*)self, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
-            dyn();
+            SetGCHandleTarget((gcroot*)self, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
+            MarkNativeInitialized();
         }
 
         [DebuggerStepThrough]
-        internal static void ReportRegistrationFailure(f.LanguageSupport* self)
+        internal static void ReportRegistrationFailure(CrtImplementationDetails.LanguageSupport* self)
         {
-            SetGCHandleTarget((NativeHandle*)self, "The C++ module failed to load during registration for the unload events.\n");
-            fbo(new EventHandler(OnAppDomainUnload));
+            SetGCHandleTarget((gcroot*)self, "The C++ module failed to load during registration for the unload events.\n");
+            RegisterUnloadHandler(new EventHandler(OnAppDomainUnload));
         }
 
         internal static void NotifyAppExit()
@@ -147,17 +148,17 @@ using System.Runtime.ConstrainedExecution;
         internal static int RunNativeShutdown(void* cookie)
         {
             _exit_callback();
-            azy = false;
-            // _cexit runs only when baj is set, and the flag is then cleared, so a second shutdown
-            // call does not repeat it.
-            if (baj)
+            NativeExitPending = false;
+            // _cexit runs only when CRuntimeStarted is set, and the flag is then cleared, so a
+            // second shutdown call does not repeat it.
+            if (CRuntimeStarted)
             {
                 _cexit();
                 __native_startup_state = __enative_startup_state.__uninitialized;
-                baj = false;
+                CRuntimeStarted = false;
             }
 
-            baa = false;
+            ProcessExitPending = false;
             return 0;
         }
 
@@ -169,100 +170,99 @@ using System.Runtime.ConstrainedExecution;
             // callback at most once, and only after ProgressCount has been set.
             if (ProgressCount != 0 && Interlocked.Exchange(ref ProgressIndex, 1) == 0)
             {
-                // The last module to leave is the one that brings the shared count bab down to
-                // zero, and only that one runs dze.
-                bool isLast = Interlocked.Decrement(ref bab) == 0;
+                // The last module to leave is the one that brings the shared count
+                // LoadedModuleCount down to zero, and only that one runs the native shutdown.
+                bool isLast = Interlocked.Decrement(ref LoadedModuleCount) == 0;
                 _app_exit_callback();
                 if (isLast)
                 {
-                    dze();
+                    RunNativeShutdown(null);
                 }
             }
         }
 
         [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
         [DebuggerStepThrough]
-        internal static void OnNativeFailure(f.LanguageSupport* self, Exception innerException)
+        internal static void OnNativeFailure(CrtImplementationDetails.LanguageSupport* self, Exception innerException)
         {
             try
             {
-                bool isLast = Interlocked.Decrement(ref bab) == 0;
+                bool isLast = Interlocked.Decrement(ref LoadedModuleCount) == 0;
                 NotifyAppExit();
                 if (isLast)
                 {
-                    dze();
+                    RunNativeShutdown(null);
                 }
             }
             catch (Exception e)
             {
-                fbn(innerException, e);
+                ThrowModuleUnloadException(innerException, e);
             }
             catch
             {
-                fbn(innerException, null);
+                ThrowModuleUnloadException(innerException, null);
             }
         }
 
         [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
         [DebuggerStepThrough]
-        internal static void LoadNativeModule(f.LanguageSupport* self)
+        internal static void LoadNativeModule(CrtImplementationDetails.LanguageSupport* self)
         {
-            // b records whether the shared count was raised, so the catch blocks know whether to
-            // undo it.
-            bool b = false;
+            // countRaised tells the catch blocks whether the shared count must be undone.
+            bool countRaised = false;
             RuntimeHelpers.PrepareConstrainedRegions();
             try
             {
-                SetGCHandleTarget((NativeHandle*)self, "The C++ module failed to load.\n");
+                SetGCHandleTarget((gcroot*)self, "The C++ module failed to load.\n");
                 RuntimeHelpers.PrepareConstrainedRegions();
                 // The increment and the flag are set inside the finally block so that they cannot
-                // be split by an asynchronous abort. This keeps b true exactly when bab was
-                // raised.
+                // be split by an asynchronous abort. This keeps countRaised true exactly when
+                // LoadedModuleCount was raised.
                 try
                 {
                 }
                 finally
                 {
-                    Interlocked.Increment(ref bab);
-                    b = true;
+                    Interlocked.Increment(ref LoadedModuleCount);
+                    countRaised = true;
                 }
-                dzb(self);
+                InitializeNative(self);
             }
             catch (Exception e)
             {
-                // Only undo the count when it was actually raised. This keeps bab balanced when
-                // the failure happens before the increment.
-                if (b)
+                // Only undo the count when it was actually raised. This keeps LoadedModuleCount
+                // balanced when the failure happens before the increment.
+                if (countRaised)
                 {
                     OnNativeFailure(self, e);
                 }
 
-                fbl(GetGCHandleTarget((NativeHandle*)self), e);
+                ThrowModuleLoadException(GetGCHandleTarget((gcroot*)self), e);
             }
             catch
             {
-                if (b)
+                if (countRaised)
                 {
                     OnNativeFailure(self, null);
                 }
 
-                fbl(GetGCHandleTarget((NativeHandle*)self), (Exception)null);
+                ThrowModuleLoadException(GetGCHandleTarget((gcroot*)self), (Exception)null);
             }
         }
 
-        internal static f.LanguageSupport* AllocateNativeContext(f.LanguageSupport* self)
+        internal static CrtImplementationDetails.LanguageSupport* AllocateNativeContext(CrtImplementationDetails.LanguageSupport* self)
         {
-            AllocGCHandle((NativeHandle*)self);
+            AllocGCHandle((gcroot*)self);
             return self;
         }
 
-        internal static void FreeNativeContext(f.LanguageSupport* self)
+        internal static void FreeNativeContext(CrtImplementationDetails.LanguageSupport* self)
         {
-            FreeGCHandle((NativeHandle*)self);
+            FreeGCHandle((gcroot*)self);
         }
 
         [DebuggerStepThrough]
-        internal static NativeHandle* AllocGCHandle(NativeHandle* self)
+        internal static gcroot* AllocGCHandle(gcroot* self)
         {
             // The handle starts out empty and takes a message string later through
             // SetGCHandleTarget. Each load stage replaces the text, so a failure reports the stage
@@ -273,7 +273,7 @@ using System.Runtime.ConstrainedExecution;
         }
 
         [DebuggerStepThrough]
-        internal static void FreeGCHandle(NativeHandle* self)
+        internal static void FreeGCHandle(gcroot* self)
         {
             // This reads back the int written by AllocGCHandle. The slot is zeroed after Free, so
             // that a stale handle is never reused.
@@ -284,7 +284,7 @@ using System.Runtime.ConstrainedExecution;
         }
 
         [DebuggerStepThrough]
-        internal static NativeHandle* SetGCHandleTarget(NativeHandle* self, string t)
+        internal static gcroot* SetGCHandleTarget(gcroot* self, string t)
         {
             IntPtr value = new IntPtr(*(int*)self);
             GCHandle handle = (GCHandle)value;
@@ -292,7 +292,7 @@ using System.Runtime.ConstrainedExecution;
             return self;
         }
 
-        internal static string GetGCHandleTarget(NativeHandle* self)
+        internal static string GetGCHandleTarget(gcroot* self)
         {
             IntPtr value = new IntPtr(*(int*)self);
             GCHandle handle = (GCHandle)value;
@@ -308,13 +308,13 @@ using System.Runtime.ConstrainedExecution;
         {
             // The message buffer sits at offset 12 in the exception object. The same layout is
             // used for the runtime error and cv exceptions below.
-            sbyte* what = fbt((std.CopyableBlock*)((byte*)self + 12));
+            sbyte* what = GetStringText((std.basic_string*)((byte*)self + 12));
             return what;
         }
 
         internal static sbyte* GetRuntimeErrorWhat(std.runtime_error* self)
         {
-            sbyte* what = fbt((std.CopyableBlock*)((byte*)self + 12));
+            sbyte* what = GetStringText((std.basic_string*)((byte*)self + 12));
             return what;
         }
 
@@ -348,15 +348,15 @@ using System.Runtime.ConstrainedExecution;
                 }
                 finally
                 {
-                    fbv(lockKind);
+                    EnterLockit(lockKind);
                     locked = true;
                 }
                 // This unlinks each node before destroying it, and it runs under the lock so that
                 // registration cannot change the list during the walk.
-                while (bcf != null)
+                while (FacetList != null)
                 {
-                    node = bcf;
-                    bcf = *(std._Fac_node**)bcf;
+                    node = FacetList;
+                    FacetList = *(std._Fac_node**)FacetList;
                     DestroyFacNode(node, 1U);
                 }
             }
@@ -364,14 +364,14 @@ using System.Runtime.ConstrainedExecution;
             {
                 if (locked)
                 {
-                    fbw(lockKind);
+                    ExitLockit(lockKind);
                 }
             }
         }
 
         internal static void* DestroyFacNode(std._Fac_node* self, uint flags)
         {
-            eah(self);
+            ReleaseFacNode(self);
             // Bit 0 of flags decides whether the storage is freed as well as torn down.
             if ((flags & 1U) != 0U)
             {
@@ -385,7 +385,7 @@ using System.Runtime.ConstrainedExecution;
         {
             // The cleanup is registered only when the list is empty, which ties it to the first
             // facet added.
-            if (bcf == null)
+            if (FacetList == null)
             {
                 _AtModuleExit_m(&_Fac_tidy_m);
             }
@@ -399,7 +399,7 @@ using System.Runtime.ConstrainedExecution;
             {
                 if (node != null)
                 {
-                    *(std._Fac_node**)node = bcf;
+                    *(std._Fac_node**)node = FacetList;
                     *(std.locale.facet**)((byte*)node + 4) = facet;
                     value = node;
                 }
@@ -420,10 +420,10 @@ using System.Runtime.ConstrainedExecution;
                 }
             }
 
-            bcf = value;
+            FacetList = value;
         }
 
-        internal static std.BufferAllocator* AssignBr(std.BufferAllocator* self, std.BufferAllocator* other)
+        internal static std.allocator* AssignAllocator(std.allocator* self, std.allocator* other)
         {
             return self;
         }
@@ -431,9 +431,9 @@ using System.Runtime.ConstrainedExecution;
         [DebuggerStepThrough]
         internal static ValueType GetManagedSlot()
         {
-            if (bdu != null)
+            if (ManagedSlot != null)
             {
-                ValueType slot = (ValueType)GCHandle.FromIntPtr(new IntPtr(bdu));
+                ValueType slot = (ValueType)GCHandle.FromIntPtr(new IntPtr(ManagedSlot));
                 return slot;
             }
 
@@ -443,8 +443,8 @@ using System.Runtime.ConstrainedExecution;
         [DebuggerStepThrough]
         internal static void SetManagedSlot(object value)
         {
-            bdu = null;
-            eao(value);
+            ManagedSlot = null;
+            AllocManagedSlot(value);
         }
 
         [DebuggerStepThrough]
@@ -452,7 +452,7 @@ using System.Runtime.ConstrainedExecution;
         internal static bool HasManagedSlot()
         {
             int result;
-            if (eap() == null)
+            if (GetManagedSlotTarget() == null)
             {
                 result = 0;
             }
@@ -472,35 +472,35 @@ using System.Runtime.ConstrainedExecution;
             if (!HasManagedSlot())
             {
                 Object value = new Object();
-                bdu = null;
-                eao(value);
-                bdv = 0;
+                ManagedSlot = null;
+                AllocManagedSlot(value);
+                SlotCount = 0;
             }
 
-            bdv = bdv + 1;
+            SlotCount = SlotCount + 1;
         }
 
         [DebuggerStepThrough]
         internal static void ReleaseLockCount()
         {
-            bdv = bdv - 1;
+            SlotCount = SlotCount - 1;
             // The slot object is released only when the final holder leaves.
-            if (bdv == 0)
+            if (SlotCount == 0)
             {
-                eaq();
+                FreeManagedSlot();
             }
         }
 
         [DebuggerStepThrough]
         internal static void EnterSlotLock()
         {
-            Monitor.Enter(eap());
+            Monitor.Enter(GetManagedSlotTarget());
         }
 
         [DebuggerStepThrough]
         internal static void ExitSlotLock()
         {
-            Monitor.Exit(eap());
+            Monitor.Exit(GetManagedSlotTarget());
         }
 
         [DebuggerStepThrough]
@@ -510,7 +510,7 @@ using System.Runtime.ConstrainedExecution;
             bool _didLock = false;
             if (HasManagedSlot())
             {
-                Monitor.Enter(eap());
+                Monitor.Enter(GetManagedSlotTarget());
                 _didLock = true;
             }
 
@@ -524,7 +524,7 @@ using System.Runtime.ConstrainedExecution;
             bool _didUnlock = false;
             if (HasManagedSlot())
             {
-                Monitor.Exit(eap());
+                Monitor.Exit(GetManagedSlotTarget());
                 _didUnlock = true;
             }
 
@@ -542,10 +542,10 @@ using System.Runtime.ConstrainedExecution;
         [DebuggerStepThrough]
         internal static void ReleaseSlotCount()
         {
-            bdv = bdv - 1;
-            if (bdv == 0)
+            SlotCount = SlotCount - 1;
+            if (SlotCount == 0)
             {
-                eaq();
+                FreeManagedSlot();
             }
         }
 
@@ -557,12 +557,12 @@ using System.Runtime.ConstrainedExecution;
             if (EnsureAndCheckSlot() == expected)
             {
                 // 128 bytes hold 32 pointer entries of 4 bytes each, and 32 is the capacity
-                // recorded in bdr. The begin and end pointers start equal, which means the list is
-                // empty.
+                // recorded in __exit_list_size_m. The begin and end pointers start equal, which
+                // means the list is empty.
                 IntPtr block = Marshal.AllocHGlobal(128);
-                bds = (delegate*<void>*)_encode_pointer(block.ToPointer());
-                bdt = bds;
-                bdr = 32U;
+                __onexitbegin_m = (delegate*<void>*)_encode_pointer(block.ToPointer());
+                __onexitend_m = __onexitbegin_m;
+                __exit_list_size_m = 32U;
                 value = 1;
             }
 
@@ -588,7 +588,7 @@ using System.Runtime.ConstrainedExecution;
         [DebuggerStepThrough]
         internal static ModuleHandle GetThisModuleHandle()
         {
-            return typeof(f.ThisModule).Module.ModuleHandle;
+            return typeof(CrtImplementationDetails.ThisModule).Module.ModuleHandle;
         }
 
         [DebuggerStepThrough]
@@ -598,7 +598,7 @@ using System.Runtime.ConstrainedExecution;
             return ((delegate*<void*>)value.ToPointer());
         }
 
-        internal static int CopyStringChecked(d.es* _Dest, sbyte* _Source)
+        internal static int CopyStringChecked(Buffer306* _Dest, sbyte* _Source)
         {
             // The destination buffer is taken to hold 306 bytes, which is passed as the size
             // limit.
@@ -644,7 +644,7 @@ using System.Runtime.ConstrainedExecution;
             return self;
         }
 
-        internal static cv.Matrix* InitMat(cv.Matrix* self)
+        internal static cv.Mat* InitMat(cv.Mat* self)
         {
             *(int*)self = 0;
             *(int*)((byte*)self + 4) = 0;
@@ -657,7 +657,7 @@ using System.Runtime.ConstrainedExecution;
             return self;
         }
 
-        internal static cv.Matrix* CopyMat(cv.Matrix* self, cv.Matrix* m)
+        internal static cv.Mat* CopyMat(cv.Mat* self, cv.Mat* m)
         {
             *(int*)self = *(int*)m;
             *(int*)((byte*)self + 4) = *(int*)((byte*)m + 4);
@@ -671,25 +671,25 @@ using System.Runtime.ConstrainedExecution;
             // drop that reference again, or the data is never freed.
             if (*(int*)((byte*)self + 20) != 0)
             {
-                fcb(*(int*)((byte*)self + 20), 1);
+                AtomicAdd(*(int*)((byte*)self + 20), 1);
             }
 
             return self;
         }
 
-        internal static void ReleaseMat(cv.Matrix* self)
+        internal static void ReleaseMat(cv.Mat* self)
         {
             ClearMat(self);
         }
 
-        internal static void ClearMat(cv.Matrix* self)
+        internal static void ClearMat(cv.Mat* self)
         {
             // The decrement returns the count as it was before, so a result of 1 means this was
             // the last reference and the data block at offset 24 is freed. A zero reference
             // pointer means the matrix never owned any data, so nothing is freed.
-            if (*(int*)((byte*)self + 20) != 0 && fcb(*(int*)((byte*)self + 20), -1) == 1)
+            if (*(int*)((byte*)self + 20) != 0 && AtomicAdd(*(int*)((byte*)self + 20), -1) == 1)
             {
-                fcf(*(int*)((byte*)self + 24));
+                FreeData(*(int*)((byte*)self + 24));
             }
 
             *(int*)((byte*)self + 28) = 0;
@@ -701,7 +701,7 @@ using System.Runtime.ConstrainedExecution;
             *(int*)((byte*)self + 20) = 0;
         }
 
-        internal static int GetMatChannels(cv.Matrix* self)
+        internal static int GetMatChannels(cv.Mat* self)
         {
             // Bits 3 through 8 of the flags word hold the channel count minus one. A flags word of
             // 16, for example, gives (16 >> 3) + 1 = 3 channels.
@@ -709,7 +709,7 @@ using System.Runtime.ConstrainedExecution;
             return value;
         }
 
-        internal static cv.Size2i* GetMatSize(cv.Matrix* self, cv.Size2i* size)
+        internal static cv.Size2i* GetMatSize(cv.Mat* self, cv.Size2i* size)
         {
             // The size is stored as width then height, so the value at offset 8 goes into width
             // and the value at offset 4 goes into height.
@@ -718,7 +718,7 @@ using System.Runtime.ConstrainedExecution;
             return value;
         }
 
-        internal static cv.MatrixND* AssignMatND(cv.MatrixND* self, cv.MatrixND* m)
+        internal static cv.MatND* AssignMatND(cv.MatND* self, cv.MatND* m)
         {
             *(int*)self = *(int*)m;
             *(int*)((byte*)self + 4) = *(int*)((byte*)m + 4);
@@ -739,24 +739,24 @@ using System.Runtime.ConstrainedExecution;
             // decrements the same slot.
             if (*(int*)((byte*)self + 8) != 0)
             {
-                fcb(*(int*)((byte*)self + 8), 1);
+                AtomicAdd(*(int*)((byte*)self + 8), 1);
             }
 
             return self;
         }
 
-        internal static void ReleaseMatND(cv.MatrixND* self)
+        internal static void ReleaseMatND(cv.MatND* self)
         {
             ClearMatND(self);
         }
 
-        internal static void ClearMatND(cv.MatrixND* self)
+        internal static void ClearMatND(cv.MatND* self)
         {
             // The decrement returns the count from before the call, so a result of 1 means this
             // was the last holder.
-            if (*(int*)((byte*)self + 8) != 0 && fcb(*(int*)((byte*)self + 8), -1) == 1)
+            if (*(int*)((byte*)self + 8) != 0 && AtomicAdd(*(int*)((byte*)self + 8), -1) == 1)
             {
-                fcf(*(int*)((byte*)self + 16));
+                FreeData(*(int*)((byte*)self + 16));
             }
 
             *(int*)((byte*)self + 4) = 0;
@@ -778,7 +778,7 @@ using System.Runtime.ConstrainedExecution;
         {
             if (*(int*)((byte*)self + 4) != 0)
             {
-                fcb(*(int*)((byte*)self + 4), 1);
+                AtomicAdd(*(int*)((byte*)self + 4), 1);
             }
         }
 
@@ -799,7 +799,7 @@ using System.Runtime.ConstrainedExecution;
         internal static CvMatrix* AssignCvMatrix(CvMatrix* self, CvMatrix* m)
         {
             *(int*)self = *(int*)m;
-            ebv(self);
+            AddCvMatrixRef(self);
             return self;
         }
 
@@ -1030,9 +1030,9 @@ using System.Runtime.ConstrainedExecution;
             cvConvertScale((void*)c_src, (void*)c_dst2, 1d, 0d);
         }
 
-        internal static cv.go* AssignGo(cv.go* self, cv.go* other)
+        internal static cv.Scalar* AssignScalar(cv.Scalar* self, cv.Scalar* other)
         {
-            AssignVector4d((cv.Vector4d*)self, (cv.Vector4d*)other);
+            AssignVec4d((cv.Vec4d*)self, (cv.Vec4d*)other);
             return self;
         }
 
@@ -1040,7 +1040,7 @@ using System.Runtime.ConstrainedExecution;
         {
             AssignSize2i((cv.Size2i*)self, (cv.Size2i*)other);
             *(int*)((byte*)self + 8) = *(int*)((byte*)other + 8);
-            AssignGo((cv.go*)((byte*)self + 16), (cv.go*)((byte*)other + 16));
+            AssignScalar((cv.Scalar*)((byte*)self + 16), (cv.Scalar*)((byte*)other + 16));
             *(int*)((byte*)self + 48) = *(int*)((byte*)other + 48);
             return self;
         }
@@ -1074,7 +1074,7 @@ using System.Runtime.ConstrainedExecution;
             return self;
         }
 
-        internal static cv.Vector4d* AssignVector4d(cv.Vector4d* self, cv.Vector4d* v)
+        internal static cv.Vec4d* AssignVec4d(cv.Vec4d* self, cv.Vec4d* v)
         {
             for (int i = 0; i < 4; ++i)
             {
@@ -1140,7 +1140,7 @@ using System.Runtime.ConstrainedExecution;
 
         internal static sbyte* GetExceptionWhat(cv.Exception* self)
         {
-            sbyte* what = fbt((std.CopyableBlock*)((byte*)self + 12));
+            sbyte* what = GetStringText((std.basic_string*)((byte*)self + 12));
             return what;
         }
 
@@ -1153,7 +1153,7 @@ using System.Runtime.ConstrainedExecution;
             return value;
         }
 
-        internal static cv.Matrix* CreateMat(cv.Matrix* self, int _rows, int _cols, int _type)
+        internal static cv.Mat* CreateMat(cv.Mat* self, int _rows, int _cols, int _type)
         {
             *(int*)self = 0;
             *(int*)((byte*)self + 4) = 0;
@@ -1167,7 +1167,7 @@ using System.Runtime.ConstrainedExecution;
             // allocated.
             if (_rows > 0 && _cols > 0)
             {
-                edu(self, _rows, _cols, _type);
+                AllocateMatData(self, _rows, _cols, _type);
             }
 
             return self;

@@ -162,13 +162,13 @@ unsafe partial class Module1
 
   internal static unsafe int AnalyzeFocusFile(FocusAnalysis* a)
   {
-    // Loads the file into src as grayscale, then copies it into the camera buffer so ejg sees it
-    // as a live frame; src_cam_m must match src in size and type.
+    // Loads the file into src as grayscale, then copies it into the camera buffer so MeasureFocus
+    // sees it as a live frame; src_cam_m must match src in size and type.
     load_src_image(a->strFileName);
 
     cvCopy(src, src_cam_m, null);
 
-    var result = ejg(a);
+    var result = MeasureFocus(a);
 
     return result;
   }
@@ -214,9 +214,9 @@ unsafe partial class Module1
     // With eCount at 0 or all values at most 0, index 0 is returned; ties keep the earliest index.
     for (i = 0; i < a->eCount; i = i + 1)
     {
-      if (ejx(a, i) > value)
+      if (GetEdgeFocusValue(a, i) > value)
       {
-        value = ejx(a, i);
+        value = GetEdgeFocusValue(a, i);
         imax = i;
       }
     }
@@ -240,7 +240,7 @@ unsafe partial class Module1
     else
     if (a->eCount >= 3)
     {
-      result = ejv(a);
+      result = GetMultiFocusOffset(a);
     }
     return result;
   }
@@ -257,7 +257,7 @@ unsafe partial class Module1
     var threshold = 0;
     var nOffsetSide = 0;
 
-    nOffsetSide = ekd(a, 0);
+    nOffsetSide = GetEdgeSide(a, 0);
 
     var returnVal = 0;
     // A side of -1 moves focus by +20 and a side of 1 by -20; any other non-zero side gives 0, and
@@ -295,7 +295,7 @@ unsafe partial class Module1
     var nOffsetSide = 0;
 
     // Same mapping as the single case, but judged from the second edge.
-    nOffsetSide = ekd(a, 1);
+    nOffsetSide = GetEdgeSide(a, 1);
 
     var returnVal = 0;
     if (nOffsetSide != 0)
@@ -333,7 +333,8 @@ unsafe partial class Module1
     iPeakLeft = ipeak - 1;
     iPeakRight = ipeak + 1;
 
-    // A neighbour outside the list is marked -1, and is tested before ejw is called with it.
+    // A neighbour outside the list is marked -1, and is tested before GetEdgePosition is called
+    // with it.
     if (iPeakLeft < 0)
     {
       iPeakLeft = 0 - 1;
@@ -346,34 +347,34 @@ unsafe partial class Module1
     var ofocusValue = 0;
     // Tries steps of 150, then 75, then 37, moving away from whichever neighbour differs by more
     // than the step. For example, peak 600 with left neighbour 400 gives 450.
-    if (iPeakLeft < 0 || ejw(a, ipeak) - ejw(a, iPeakLeft) > 150)
+    if (iPeakLeft < 0 || GetEdgePosition(a, ipeak) - GetEdgePosition(a, iPeakLeft) > 150)
     {
-      ofocusValue = ejw(a, ipeak) - 150;
+      ofocusValue = GetEdgePosition(a, ipeak) - 150;
     }
     else
-    if (iPeakRight < 0 || ejw(a, iPeakRight) - ejw(a, ipeak) > 150)
+    if (iPeakRight < 0 || GetEdgePosition(a, iPeakRight) - GetEdgePosition(a, ipeak) > 150)
     {
-      ofocusValue = ejw(a, ipeak) + 150;
+      ofocusValue = GetEdgePosition(a, ipeak) + 150;
     }
     else
-    if (iPeakLeft < 0 || ejw(a, ipeak) - ejw(a, iPeakLeft) > 75)
+    if (iPeakLeft < 0 || GetEdgePosition(a, ipeak) - GetEdgePosition(a, iPeakLeft) > 75)
     {
-      ofocusValue = ejw(a, ipeak) - 75;
+      ofocusValue = GetEdgePosition(a, ipeak) - 75;
     }
     else
-    if (iPeakRight < 0 || ejw(a, iPeakRight) - ejw(a, ipeak) > 75)
+    if (iPeakRight < 0 || GetEdgePosition(a, iPeakRight) - GetEdgePosition(a, ipeak) > 75)
     {
-      ofocusValue = ejw(a, ipeak) + 75;
+      ofocusValue = GetEdgePosition(a, ipeak) + 75;
     }
     else
-    if (iPeakLeft < 0 || ejw(a, ipeak) - ejw(a, iPeakLeft) > 37)
+    if (iPeakLeft < 0 || GetEdgePosition(a, ipeak) - GetEdgePosition(a, iPeakLeft) > 37)
     {
-      ofocusValue = ejw(a, ipeak) - 37;
+      ofocusValue = GetEdgePosition(a, ipeak) - 37;
     }
     else
-    if (iPeakRight < 0 || ejw(a, iPeakRight) - ejw(a, ipeak) > 37)
+    if (iPeakRight < 0 || GetEdgePosition(a, iPeakRight) - GetEdgePosition(a, ipeak) > 37)
     {
-      ofocusValue = ejw(a, ipeak) + 37;
+      ofocusValue = GetEdgePosition(a, ipeak) + 37;
     }
     else
     {
@@ -385,7 +386,7 @@ unsafe partial class Module1
     }
     // The result is relative to the current index's value, not absolute; it is also stored in
     // a->offset.
-    a->offset = ofocusValue - ejw(a, a->index);
+    a->offset = ofocusValue - GetEdgePosition(a, a->index);
 
     return a->offset;
   }
@@ -640,7 +641,7 @@ unsafe partial class Module1
     return result;
   }
 
-  internal static unsafe int MessageBox(WindowHandle* hWnd, char* lpText, char* lpCaption, UInt32 uType)
+  internal static unsafe int MessageBox(HWND__* hWnd, char* lpText, char* lpCaption, UInt32 uType)
   {
     var result = MessageBoxW(hWnd, lpText, lpCaption, uType);
 
@@ -815,7 +816,7 @@ unsafe partial class Module1
 
     for (i = 0; i < result->Ln_DefectCount; i = i + 1)
     {
-      result->Ln_Type[i] = (sbyte) elz(a, result->Ln_DefectLoc[i], result);
+      result->Ln_Type[i] = (sbyte) GetLnDefectType(a, result->Ln_DefectLoc[i], result);
 
       // A negative type means the defect is unclassified and is skipped, so it adds to no weight.
       if (result->Ln_Type[i] < 0)
@@ -839,7 +840,7 @@ unsafe partial class Module1
 
     for (i = 0; i < result->Ln_DefectCount; i = i + 1)
     {
-      result->Ln_Type[i] = (sbyte) elz(a, result->Ln_DefectLoc[i], result);
+      result->Ln_Type[i] = (sbyte) GetLnDefectType(a, result->Ln_DefectLoc[i], result);
 
       if (result->Ln_Type[i] < 0)
       {

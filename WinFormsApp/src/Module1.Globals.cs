@@ -176,36 +176,36 @@ internal unsafe partial class Module1
 	}
 
 	/// <summary>The base of every analysis method's run: the methods hold no steps of their own.</summary>
-	internal static void eth(MethodN* self)
+	internal static void RunMethod(MethodN* self)
 	{
 	}
 
 	/// <summary>The offset for three or more edges: towards the strongest one.</summary>
-	internal static int ejv(FocusLList* a)
+	internal static int GetMultiFocusOffset(FocusLList* a)
 	{
 		return GetPeakFocusOffset(a, FindMaxFocusIndex(a));
 	}
 
 	/// <summary>The motor position of edge i.</summary>
-	internal static int ejw(FocusLList* a, int i)
+	internal static int GetEdgePosition(FocusLList* a, int i)
 	{
 		return a->ePosition[i];
 	}
 
 	/// <summary>The focus value of edge i.</summary>
-	internal static int ejx(FocusLList* a, int i)
+	internal static int GetEdgeFocusValue(FocusLList* a, int i)
 	{
 		return a->eFocusValue[i];
 	}
 
 	/// <summary>The side of the current position that edge i lies on: -1 below, 1 above, 0 at it.</summary>
-	internal static int ekd(FocusLList* a, int i)
+	internal static int GetEdgeSide(FocusLList* a, int i)
 	{
-		return Math.Sign(ejw(a, i) - ejw(a, a->index));
+		return Math.Sign(GetEdgePosition(a, i) - GetEdgePosition(a, a->index));
 	}
 
 	/// <summary>A line defect's type is its width in pixels; -1 when no type is that wide.</summary>
-	internal static int elz(Ln_Defect_Type* a, LnPair pair, FiberResult* result)
+	internal static int GetLnDefectType(Ln_Defect_Type* a, LnPair pair, FiberResult* result)
 	{
 		double dx = (pair.right.x1 + pair.right.x2 - pair.left.x1 - pair.left.x2) / 2;
 		double dy = (pair.right.y1 + pair.right.y2 - pair.left.y1 - pair.left.y2) / 2;
@@ -217,7 +217,7 @@ internal unsafe partial class Module1
 	/// The Scope constructor: the profiles from the profiles file, or with no file the one that
 	/// BuildScopeProfile builds with the dialog's defaults.
 	/// </summary>
-	internal static void fbe(Scope* self)
+	internal static void LoadScope(Scope* self)
 	{
 		*self = default(Scope);
 		if (File.Exists(ScopeFile))
@@ -435,7 +435,7 @@ internal unsafe partial class Module1
 	/// box around the largest outline at the grey midway between ferrule and fiber. Position
 	/// and region come from the focus motor and are not measured here.
 	/// </summary>
-	internal static int ejg(FocusAnalysis* a)
+	internal static int MeasureFocus(FocusAnalysis* a)
 	{
 		src_cam = src_cam_m;
 		CreateFocusImage(null);

@@ -44,7 +44,7 @@ internal unsafe struct Sys_Cnfg
 	[FieldOffset(4)] public int barcode4PASS;
 	[FieldOffset(8)] public int barcode4FAIL;
 	[FieldOffset(12)] public int discard_fail;
-	[FieldOffset(20)] public std.FileHandle file;
+	[FieldOffset(20)] public std.basic_ofstream file;
 	[FieldOffset(108)] public fixed sbyte barcode_printer[PathLength];
 	[FieldOffset(368)] public fixed sbyte BatchDir[PathLength];
 	[FieldOffset(628)] public fixed sbyte Batch2Dir[PathLength];
@@ -169,12 +169,8 @@ internal struct Result_Writer_Xls { [FieldOffset(0)] public int row; [FieldOffse
 [StructLayout(LayoutKind.Sequential, Size = 80)] internal struct Buffer80 { }
 [StructLayout(LayoutKind.Sequential, Size = 100)] internal struct Buffer100 { }
 [StructLayout(LayoutKind.Sequential, Size = 4000)] internal struct Buffer4000 { }
-
-namespace d
-{
-	[StructLayout(LayoutKind.Sequential, Size = 30)] internal struct Buffer30 { }
-	[StructLayout(LayoutKind.Sequential, Size = 200)] internal struct Buffer200 { }
-	[StructLayout(LayoutKind.Sequential, Size = 306)] internal struct es { }
-	[StructLayout(LayoutKind.Sequential, Size = 10)] internal struct el { }
-	[StructLayout(LayoutKind.Sequential, Size = 31)] internal struct avm { }
-}
+[StructLayout(LayoutKind.Sequential, Size = 30)] internal struct Buffer30 { }
+[StructLayout(LayoutKind.Sequential, Size = 200)] internal struct Buffer200 { }
+[StructLayout(LayoutKind.Sequential, Size = 306)] internal struct Buffer306 { }
+[StructLayout(LayoutKind.Sequential, Size = 10)] internal struct Buffer10 { }
+[StructLayout(LayoutKind.Sequential, Size = 31)] internal struct Buffer31 { }

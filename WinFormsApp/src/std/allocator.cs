@@ -6,11 +6,11 @@ namespace std;
 [NativeCppClass]
 [MiscellaneousBits(64)]
 [DebugInfoInPDB]
-internal struct BufferAllocator
+internal struct allocator
 {
 	[SpecialName]
-	public unsafe static void Move(BufferAllocator* self, BufferAllocator* other)
+	public unsafe static void Move(allocator* self, allocator* other)
 	{
-		Module1.AssignBr(self, other);
+		Module1.AssignAllocator(self, other);
 	}
 }

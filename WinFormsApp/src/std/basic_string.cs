@@ -9,17 +9,17 @@ namespace std;
 [MiscellaneousBits(64)]
 [NativeCppClass]
 [DebugInfoInPDB]
-public struct CopyableBlock
+public struct basic_string
 {
 	[SpecialName]
-	public unsafe static void Assign(CopyableBlock* self, CopyableBlock* other)
+	public unsafe static void Assign(basic_string* self, basic_string* other)
 	{
-		Module1.fbr(self, other);
+		Module1.AssignString(self, other);
 	}
 
 	[SpecialName]
-	public unsafe static void Reset(CopyableBlock* self)
+	public unsafe static void Reset(basic_string* self)
 	{
-		Module1.fbs(self);
+		Module1.ResetString(self);
 	}
 }
