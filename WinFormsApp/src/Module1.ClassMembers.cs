@@ -143,8 +143,7 @@ internal partial class Module1
 
 	internal unsafe static int GetMotorPosition(Motors* self, int xyz)
 	{
-		int result = *(int*)((nint)self + 64 + xyz * 4);
-		return result;
+		return *(int*)((nint)self + 64 + xyz * 4);
 	}
 
 	internal static void logMsgShow()
@@ -195,8 +194,7 @@ internal partial class Module1
 				maxValue = *(short*)((nint)pixels + index * 2);
 			}
 		}
-		double result = maxValue;
-		return result;
+		return maxValue;
 	}
 
 	internal unsafe static void DisposeSysConfig(Sys_Cnfg* self)
@@ -206,8 +204,7 @@ internal partial class Module1
 
 	internal unsafe static int BoolToInt(Sys_Cnfg* self, [MarshalAs(UnmanagedType.U1)] bool NN)
 	{
-		int result = (NN ? 1 : 0);
-		return result;
+		return NN ? 1 : 0;
 	}
 
 	internal unsafe static void FreeSysConfigBuffer(Sys_Cnfg* self)
@@ -217,8 +214,7 @@ internal partial class Module1
 
 	internal unsafe static int GetScopeProfileCount(Scope_Profile* self, int w, int h, sbyte* suffix)
 	{
-		int result = 0;
-		return result;
+		return 0;
 	}
 
 	/// <summary>
@@ -228,8 +224,7 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static int BuildScopeProfile(Scope_Profile* self, int w, int h, sbyte* suffix)
 	{
-		string text = null;
-		text = "SC" + w + "x" + h + new string(suffix);
+		string text = "SC" + w + "x" + h + new string(suffix);
 		self->name = sys2chr(text);
 		self->image = sys2chr(text + ".png");
 		self->width = w;
@@ -241,27 +236,23 @@ internal partial class Module1
 		self->geometry[4] = 320;
 		self->geometry[5] = 200;
 		self->geometry[6] = 2;
-		int result = 0;
-		return result;
+		return 0;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal unsafe static bool IsSentryActive(basic_ostream.sentry* self)
 	{
-		bool result = *(byte*)((nint)self + 4) != 0;
-		return result;
+		return *(byte*)((nint)self + 4) != 0;
 	}
 
 	internal unsafe static int AppendString200(Buffer200* _Dest, sbyte* _Source)
 	{
-		int result = strcat_s((sbyte*)_Dest, 200u, _Source);
-		return result;
+		return strcat_s((sbyte*)_Dest, 200u, _Source);
 	}
 
 	internal unsafe static int CopyString10(Buffer10* _Dest, sbyte* _Source)
 	{
-		int result = strcpy_s((sbyte*)_Dest, 10u, _Source);
-		return result;
+		return strcpy_s((sbyte*)_Dest, 10u, _Source);
 	}
 
 	/// <summary>
@@ -454,8 +445,7 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static uint GetUsedSize(vector* self)
 	{
-		uint result = (uint)(*(int*)((nint)self + 16) - *(int*)((nint)self + 12));
-		return result;
+		return (uint)(*(int*)((nint)self + 16) - *(int*)((nint)self + 12));
 	}
 
 	internal unsafe static sbyte* GetBufferAt(vector* self, uint _Pos)
@@ -466,8 +456,7 @@ internal partial class Module1
 		{
 			_invalid_parameter_noinfo();
 		}
-		sbyte* result = (sbyte*)*(int*)((nint)self + 12) + (int)_Pos;
-		return result;
+		return (sbyte*)*(int*)((nint)self + 12) + (int)_Pos;
 	}
 
 	internal unsafe static void ReleaseVectorBase(auy* self)
@@ -478,15 +467,13 @@ internal partial class Module1
 	internal unsafe static _Vector_iterator* AssignBeginIterator(vector* self, _Vector_iterator* iterator)
 	{
 		InitIterator(iterator, (sbyte*)*(int*)((nint)self + 12), (_Container_base_aux*)self);
-		_Vector_iterator* result = iterator;
-		return result;
+		return iterator;
 	}
 
 	internal unsafe static _Vector_iterator* AssignEndIterator(vector* self, _Vector_iterator* iterator)
 	{
 		InitIterator(iterator, (sbyte*)*(int*)((nint)self + 16), (_Container_base_aux*)self);
-		_Vector_iterator* result = iterator;
-		return result;
+		return iterator;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -535,8 +522,7 @@ internal partial class Module1
 
 	internal unsafe static uint GetCapacity(vector* self)
 	{
-		uint result = MaxAllocSize((allocator*)((nint)self + 8));
-		return result;
+		return MaxAllocSize((allocator*)((nint)self + 8));
 	}
 
 	internal unsafe static void DeallocateRange(vector* self, sbyte* _First, sbyte* _Last)
@@ -572,8 +558,7 @@ internal partial class Module1
 
 	internal unsafe static sbyte* CopyRangeTo(vector* self, _Vector_iterator _First, _Vector_iterator _Last, sbyte* _Ptr)
 	{
-		sbyte* result = CopyIteratorRange(_First, _Last, _Ptr, (allocator*)((nint)self + 8));
-		return result;
+		return CopyIteratorRange(_First, _Last, _Ptr, (allocator*)((nint)self + 8));
 	}
 
 	internal unsafe static kj* InitAllocatorRef(kj* self, allocator* allocator)
@@ -583,8 +568,7 @@ internal partial class Module1
 
 	internal unsafe static _Scalar_ptr_iterator_tag SelectPtrIteratorTag(sbyte** first, sbyte** second)
 	{
-		_Scalar_ptr_iterator_tag result = default(_Scalar_ptr_iterator_tag);
-		return result;
+		return default(_Scalar_ptr_iterator_tag);
 	}
 
 	internal unsafe static void DeallocateBuffer(sbyte* _First, sbyte* _Last, allocator* _Al, _Scalar_ptr_iterator_tag tag)
@@ -594,14 +578,12 @@ internal partial class Module1
 	internal unsafe static sbyte* GetIteratorPointer(_Vector_iterator* _It)
 	{
 		_Different_checked_iterator_base_type_tag tag = default(_Different_checked_iterator_base_type_tag);
-		sbyte* result = GetCheckedPointer(_It, tag);
-		return result;
+		return GetCheckedPointer(_It, tag);
 	}
 
 	internal unsafe static _Scalar_ptr_iterator_tag SelectPtrIteratorTagFromIt(_Vector_iterator* iterator, sbyte** pointer)
 	{
-		_Scalar_ptr_iterator_tag result = default(_Scalar_ptr_iterator_tag);
-		return result;
+		return default(_Scalar_ptr_iterator_tag);
 	}
 
 	internal unsafe static sbyte* CopyBytes(sbyte* _First, sbyte* _Last, sbyte* _Dest, allocator* allocator, _Scalar_ptr_iterator_tag iteratorTag, _Range_checked_iterator_tag checkedTag)
@@ -621,14 +603,12 @@ internal partial class Module1
 
 	internal unsafe static sbyte* GetCheckedPointer(_Vector_iterator* _It, _Different_checked_iterator_base_type_tag tag)
 	{
-		sbyte* result = GetIteratorPtr(_It);
-		return result;
+		return GetIteratorPtr(_It);
 	}
 
 	internal unsafe static sbyte* GetIteratorPtr(_Vector_iterator* self)
 	{
-		sbyte* result = (sbyte*)*(int*)((nint)self + 4);
-		return result;
+		return (sbyte*)*(int*)((nint)self + 4);
 	}
 
 	internal unsafe static void DestroyWriterF(Result_WriterF* self)
@@ -649,8 +629,7 @@ internal partial class Module1
 
 	internal unsafe static int CopyStringTo31(Buffer31* _Dest, sbyte* _Source)
 	{
-		int result = strcpy_s((sbyte*)_Dest, 31u, _Source);
-		return result;
+		return strcpy_s((sbyte*)_Dest, 31u, _Source);
 	}
 
 	internal unsafe static void ResetSample(Sample* self)
@@ -788,8 +767,7 @@ internal partial class Module1
 	{
 		// Parses with atoi, so text that is not a number gives 0 and leading digits are kept, for
 		// example "12ab" gives 12.
-		int result = atoi(sys2chr(strConvert));
-		return result;
+		return atoi(sys2chr(strConvert));
 	}
 
 	internal unsafe static void verify_folder(sbyte* path)
@@ -803,7 +781,6 @@ internal partial class Module1
 
 	internal static int xls_write_block()
 	{
-		int result = 0;
-		return result;
+		return 0;
 	}
 }

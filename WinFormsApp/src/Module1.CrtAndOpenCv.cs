@@ -10,18 +10,8 @@ using System.Runtime.ConstrainedExecution;
         [return: MarshalAs(UnmanagedType.U1)]
         internal static bool HasDllMainReason()
         {
-            int result;
             // uint.MaxValue is the value that means no reason has been recorded.
-            if (__native_dllmain_reason == uint.MaxValue)
-            {
-                result = 0;
-            }
-            else
-            {
-                result = 1;
-            }
-
-            return ((byte)(result) != 0);
+            return __native_dllmain_reason != uint.MaxValue;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -39,17 +29,7 @@ using System.Runtime.ConstrainedExecution;
         [return: MarshalAs(UnmanagedType.U1)]
         internal static bool HasVcclritReason()
         {
-            int result;
-            if (__native_vcclrit_reason == uint.MaxValue)
-            {
-                result = 0;
-            }
-            else
-            {
-                result = 1;
-            }
-
-            return ((byte)(result) != 0);
+            return __native_vcclrit_reason != uint.MaxValue;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -72,7 +52,7 @@ using System.Runtime.ConstrainedExecution;
 
         internal static int KeepManagedAlive(void* cookie)
         {
-            GC.KeepAlive((object)int.MaxValue);
+            GC.KeepAlive(int.MaxValue);
             return 0;
         }
 
@@ -246,7 +226,7 @@ using System.Runtime.ConstrainedExecution;
                     OnNativeFailure(self, null);
                 }
 
-                ThrowModuleLoadException(GetGCHandleTarget((gcroot*)self), (Exception)null);
+                ThrowModuleLoadException(GetGCHandleTarget((gcroot*)self), null);
             }
         }
 
@@ -267,7 +247,7 @@ using System.Runtime.ConstrainedExecution;
             // The handle starts out empty and takes a message string later through
             // SetGCHandleTarget. Each load stage replaces the text, so a failure reports the stage
             // it reached.
-            IntPtr value = (IntPtr)GCHandle.Alloc((object)null);
+            IntPtr value = (IntPtr)GCHandle.Alloc(null);
             *(int*)self = (int)value;
             return self;
         }
@@ -308,14 +288,12 @@ using System.Runtime.ConstrainedExecution;
         {
             // The message buffer sits at offset 12 in the exception object. The same layout is
             // used for the runtime error and cv exceptions below.
-            sbyte* what = GetStringText((std.basic_string*)((byte*)self + 12));
-            return what;
+            return GetStringText((std.basic_string*)((byte*)self + 12));
         }
 
         internal static sbyte* GetRuntimeErrorWhat(std.runtime_error* self)
         {
-            sbyte* what = GetStringText((std.basic_string*)((byte*)self + 12));
-            return what;
+            return GetStringText((std.basic_string*)((byte*)self + 12));
         }
 
         internal static void _AtModuleExit_m(delegate*<void> pf)
@@ -375,10 +353,10 @@ using System.Runtime.ConstrainedExecution;
             // Bit 0 of flags decides whether the storage is freed as well as torn down.
             if ((flags & 1U) != 0U)
             {
-                @delete((void*)self);
+                @delete(self);
             }
 
-            return (void*)self;
+            return self;
         }
 
         internal static void RegisterFacet(std.locale.facet* facet)
@@ -416,7 +394,7 @@ using System.Runtime.ConstrainedExecution;
                 // not leak.
                 if (!constructed)
                 {
-                    @delete((void*)node);
+                    @delete(node);
                 }
             }
 
@@ -433,8 +411,7 @@ using System.Runtime.ConstrainedExecution;
         {
             if (ManagedSlot != null)
             {
-                ValueType slot = (ValueType)GCHandle.FromIntPtr(new IntPtr(ManagedSlot));
-                return slot;
+                return (ValueType)GCHandle.FromIntPtr(new IntPtr(ManagedSlot));
             }
 
             return null;
@@ -451,17 +428,7 @@ using System.Runtime.ConstrainedExecution;
         [return: MarshalAs(UnmanagedType.U1)]
         internal static bool HasManagedSlot()
         {
-            int result;
-            if (GetManagedSlotTarget() == null)
-            {
-                result = 0;
-            }
-            else
-            {
-                result = 1;
-            }
-
-            return ((byte)(result) != 0);
+            return GetManagedSlotTarget() != null;
         }
 
         [DebuggerStepThrough]
@@ -602,20 +569,17 @@ using System.Runtime.ConstrainedExecution;
         {
             // The destination buffer is taken to hold 306 bytes, which is passed as the size
             // limit.
-            int value = strcpy_s((sbyte*)_Dest, 306U, _Source);
-            return value;
+            return strcpy_s((sbyte*)_Dest, 306U, _Source);
         }
 
         internal static float fabsf(float _X)
         {
-            float value = (float)fabs((double)_X);
-            return value;
+            return (float)fabs((double)_X);
         }
 
         internal static float abs(float _X)
         {
-            float value = fabsf(_X);
-            return value;
+            return fabsf(_X);
         }
 
         internal static int cvIplDepth(int type)
@@ -633,8 +597,7 @@ using System.Runtime.ConstrainedExecution;
             // by 3, which turns a byte count into a bit count. For example, depth 0 reads nibble 1
             // and gives 8, and depth 6 reads nibble 8 and gives 64. The sign flag then adds the
             // top bit for depth codes 1, 3 and 4.
-            int value = (int)(((1212424721U >> (depth * 4)) & 15U) << 3) | (int)signFlag;
-            return value;
+            return (int)(((1212424721U >> (depth * 4)) & 15U) << 3) | (int)signFlag;
         }
 
         internal static cv.FileNode* AssignFileNode(cv.FileNode* self, cv.FileNode* node)
@@ -705,8 +668,7 @@ using System.Runtime.ConstrainedExecution;
         {
             // Bits 3 through 8 of the flags word hold the channel count minus one. A flags word of
             // 16, for example, gives (16 >> 3) + 1 = 3 channels.
-            int value = ((*(int*)self & 504) >> 3) + 1;
-            return value;
+            return ((*(int*)self & 504) >> 3) + 1;
         }
 
         internal static cv.Size2i* GetMatSize(cv.Mat* self, cv.Size2i* size)
@@ -714,8 +676,7 @@ using System.Runtime.ConstrainedExecution;
             // The size is stored as width then height, so the value at offset 8 goes into width
             // and the value at offset 4 goes into height.
             SetSize2i(size, *(int*)((byte*)self + 8), *(int*)((byte*)self + 4));
-            cv.Size2i* value = size;
-            return value;
+            return size;
         }
 
         internal static cv.MatND* AssignMatND(cv.MatND* self, cv.MatND* m)
@@ -822,7 +783,7 @@ using System.Runtime.ConstrainedExecution;
 
         internal static void clear_edge()
         {
-            cvSetZero((void*)edge);
+            cvSetZero(edge);
         }
 
         internal static void init_images_after_src()
@@ -833,12 +794,12 @@ using System.Runtime.ConstrainedExecution;
             src_old_height = *(int*)((byte*)src + 44);
             // Every working image matches the source size. Edge, msk, edge_sp and the camera
             // copy src_cam_m have 1 channel and the colour outputs have 3.
-            edge = cvCreateImage(cvGetSize((void*)src), 8, 1);
-            color_dst = cvCreateImage(cvGetSize((void*)src), 8, 3);
-            c_dst2 = cvCreateImage(cvGetSize((void*)src), 8, 3);
-            msk = cvCreateImage(cvGetSize((void*)src), 8, 1);
-            edge_sp = cvCreateImage(cvGetSize((void*)src), 8, 1);
-            src_cam_m = cvCreateImage(cvGetSize((void*)src), 8, 1);
+            edge = cvCreateImage(cvGetSize(src), 8, 1);
+            color_dst = cvCreateImage(cvGetSize(src), 8, 3);
+            c_dst2 = cvCreateImage(cvGetSize(src), 8, 3);
+            msk = cvCreateImage(cvGetSize(src), 8, 1);
+            edge_sp = cvCreateImage(cvGetSize(src), 8, 1);
+            src_cam_m = cvCreateImage(cvGetSize(src), 8, 1);
         }
 
         internal static int load_src_image(sbyte* filename)
@@ -868,33 +829,33 @@ using System.Runtime.ConstrainedExecution;
         internal static void find_edge_Canny()
         {
             // The low and high hysteresis thresholds are 50 and 200, with a 3x3 Sobel aperture.
-            cvCanny((void*)src, (void*)edge, 50d, 200d, 3);
+            cvCanny(src, edge, 50d, 200d, 3);
         }
 
         internal static void find_edge_contour(int threshold)
         {
             // Threshold type 0 is binary, so pixels above the threshold become 255 and all others
             // become 0.
-            cvThreshold((void*)src, (void*)edge, threshold, 255d, 0);
+            cvThreshold(src, edge, threshold, 255d, 0);
         }
 
         internal static void find_edge_contour_adaptive(int threshold, int aperture)
         {
             // aperture is the block size and must be odd and greater than 1. threshold is passed
             // as the constant subtracted from the local mean.
-            cvAdaptiveThreshold((void*)src, (void*)edge, 255d, 0, 0, aperture, threshold);
+            cvAdaptiveThreshold(src, edge, 255d, 0, 0, aperture, threshold);
         }
 
         internal static void contour_at_threshold(CvSeq** contourN, int threshold)
         {
             // Thresholding overwrites edge, and the contour search then reads that same image.
-            cvThreshold((void*)src, (void*)edge, threshold, 255d, 0);
+            cvThreshold(src, edge, threshold, 255d, 0);
             *contourN = cvCreateSeq(12, (nuint)sizeof(CvSeq), 8, storage);
             CvPoint offset = cvPoint(0, 0);
             // The header is a CvContour, and the retrieval and approximation modes are both 1.
             // Contours are allocated from storage, so they stay valid until that storage is
             // cleared.
-            cvFindContours((void*)edge, storage, contourN, sizeof(CvContour), 1, 1, offset);
+            cvFindContours(edge, storage, contourN, sizeof(CvContour), 1, 1, offset);
         }
 
         internal static void draw_contour(_IplImage* color_dst, CvSeq* contourN, int points_count, int thickness)
@@ -917,7 +878,7 @@ using System.Runtime.ConstrainedExecution;
                 CvScalar hole_color = cvScalar(255d, 255d, 255d, 0d);
                 CvScalar external_color = cvScalar(255d, 255d, 255d, 0d);
                 CvPoint offset = cvPoint(0, 0);
-                cvDrawContours((void*)color_dst, contour, external_color, hole_color, 0, thickness, 8, offset);
+                cvDrawContours(color_dst, contour, external_color, hole_color, 0, thickness, 8, offset);
             }
         }
 
@@ -926,7 +887,7 @@ using System.Runtime.ConstrainedExecution;
             lines = null;
             // The rho step is 1 pixel and the theta step is one degree in radians, with a vote
             // threshold of 50. Segments must be at least 50 long, and gaps up to 10 are bridged.
-            lines = cvHoughLines2((void*)edge, (void*)storage, 1, 1d, 0.017453292519943295d, 50, 50d, 10d);
+            lines = cvHoughLines2(edge, storage, 1, 1d, 0.017453292519943295d, 50, 50d, 10d);
         }
 
         internal static void show_image_src(sbyte sh_src, sbyte sh_spot, sbyte sh_scratch, sbyte sh_fiber, int sampleN)
@@ -954,7 +915,7 @@ using System.Runtime.ConstrainedExecution;
             CvScalar top_color = cvScalarAll(frame_color);
             CvPoint top_pt2 = cvPoint(x2, y2);
             CvPoint top_pt1 = cvPoint(x1, y1);
-            cvRectangle((void*)src, top_pt1, top_pt2, top_color, -1, 8, 0);
+            cvRectangle(src, top_pt1, top_pt2, top_color, -1, 8, 0);
             x1 = 0;
             y1 = 0;
             x2 = board_thickness_frame;
@@ -962,7 +923,7 @@ using System.Runtime.ConstrainedExecution;
             CvScalar left_color = cvScalarAll(frame_color);
             CvPoint left_pt2 = cvPoint(x2, y2);
             CvPoint left_pt1 = cvPoint(x1, y1);
-            cvRectangle((void*)src, left_pt1, left_pt2, left_color, -1, 8, 0);
+            cvRectangle(src, left_pt1, left_pt2, left_color, -1, 8, 0);
             x1 = width - board_thickness_frame;
             y1 = 0;
             x2 = width;
@@ -970,7 +931,7 @@ using System.Runtime.ConstrainedExecution;
             CvScalar right_color = cvScalarAll(frame_color);
             CvPoint right_pt2 = cvPoint(x2, y2);
             CvPoint right_pt1 = cvPoint(x1, y1);
-            cvRectangle((void*)src, right_pt1, right_pt2, right_color, -1, 8, 0);
+            cvRectangle(src, right_pt1, right_pt2, right_color, -1, 8, 0);
             x1 = 0;
             y1 = height - board_thickness_frame;
             x2 = width;
@@ -978,7 +939,7 @@ using System.Runtime.ConstrainedExecution;
             CvScalar bottom_color = cvScalarAll(frame_color);
             CvPoint bottom_pt2 = cvPoint(x2, y2);
             CvPoint bottom_pt1 = cvPoint(x1, y1);
-            cvRectangle((void*)src, bottom_pt1, bottom_pt2, bottom_color, -1, 8, 0);
+            cvRectangle(src, bottom_pt1, bottom_pt2, bottom_color, -1, 8, 0);
         }
 
         internal static void framing(_IplImage* src)
@@ -997,7 +958,7 @@ using System.Runtime.ConstrainedExecution;
             CvScalar top_color = cvScalarAll(frame_color);
             CvPoint top_pt2 = cvPoint(x2, y2);
             CvPoint top_pt1 = cvPoint(x1, y1);
-            cvRectangle((void*)src, top_pt1, top_pt2, top_color, -1, 8, 0);
+            cvRectangle(src, top_pt1, top_pt2, top_color, -1, 8, 0);
             x1 = 0;
             y1 = 0;
             x2 = board_thickness_frame;
@@ -1005,7 +966,7 @@ using System.Runtime.ConstrainedExecution;
             CvScalar left_color = cvScalarAll(frame_color);
             CvPoint left_pt2 = cvPoint(x2, y2);
             CvPoint left_pt1 = cvPoint(x1, y1);
-            cvRectangle((void*)src, left_pt1, left_pt2, left_color, -1, 8, 0);
+            cvRectangle(src, left_pt1, left_pt2, left_color, -1, 8, 0);
             x1 = width - board_thickness_frame;
             y1 = 0;
             x2 = width;
@@ -1013,7 +974,7 @@ using System.Runtime.ConstrainedExecution;
             CvScalar right_color = cvScalarAll(frame_color);
             CvPoint right_pt2 = cvPoint(x2, y2);
             CvPoint right_pt1 = cvPoint(x1, y1);
-            cvRectangle((void*)src, right_pt1, right_pt2, right_color, -1, 8, 0);
+            cvRectangle(src, right_pt1, right_pt2, right_color, -1, 8, 0);
             x1 = 0;
             y1 = height - board_thickness_frame;
             x2 = width;
@@ -1021,13 +982,13 @@ using System.Runtime.ConstrainedExecution;
             CvScalar bottom_color = cvScalarAll(frame_color);
             CvPoint bottom_pt2 = cvPoint(x2, y2);
             CvPoint bottom_pt1 = cvPoint(x1, y1);
-            cvRectangle((void*)src, bottom_pt1, bottom_pt2, bottom_color, -1, 8, 0);
+            cvRectangle(src, bottom_pt1, bottom_pt2, bottom_color, -1, 8, 0);
         }
 
         internal static void Img2Bmp(_IplImage* c_src, _IplImage* c_dst2)
         {
             // Converts into the caller's image, which must have c_src's size and channels.
-            cvConvertScale((void*)c_src, (void*)c_dst2, 1d, 0d);
+            cvConvertScale(c_src, c_dst2, 1d, 0d);
         }
 
         internal static cv.Scalar* AssignScalar(cv.Scalar* self, cv.Scalar* other)
@@ -1123,8 +1084,7 @@ using System.Runtime.ConstrainedExecution;
 
         internal static int IdentityInt(int v)
         {
-            int value = v;
-            return value;
+            return v;
         }
 
         internal static cv.KeyPoint* AssignKeyPoint(cv.KeyPoint* self, cv.KeyPoint* other)
@@ -1140,8 +1100,7 @@ using System.Runtime.ConstrainedExecution;
 
         internal static sbyte* GetExceptionWhat(cv.Exception* self)
         {
-            sbyte* what = GetStringText((std.basic_string*)((byte*)self + 12));
-            return what;
+            return GetStringText((std.basic_string*)((byte*)self + 12));
         }
 
         internal static uint AlignSize(uint sz, int n)
@@ -1149,8 +1108,7 @@ using System.Runtime.ConstrainedExecution;
             // This rounds sz up to a multiple of n, and n must be a power of two for the mask to
             // work. For example, sz 13 with n 8 gives (13 + 7) & ~7 = 16, and an sz that is
             // already a multiple comes back unchanged.
-            uint value = sz + (uint)n - 1U & (uint)(-n);
-            return value;
+            return sz + (uint)n - 1U & (uint)(-n);
         }
 
         internal static cv.Mat* CreateMat(cv.Mat* self, int _rows, int _cols, int _type)

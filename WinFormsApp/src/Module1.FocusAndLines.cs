@@ -90,65 +90,47 @@ unsafe partial class Module1
 
   internal static unsafe double GetParam(Find_Defects_On_Fiber_M4* a, int paramN)
   {
-    var value = 0.0;
-
-    return value;
+    return 0.0;
   }
 
   internal static unsafe double GetParam(Find_Fiber_M2* a, int paramN)
   {
-    var value = 0.0;
-
-    return value;
+    return 0.0;
   }
 
   internal static unsafe double GetParam(Find_Scratches_M7* a, int paramN)
   {
-    var value = 0.0;
-
-    return value;
+    return 0.0;
   }
 
   internal static unsafe double GetParam(Find_Scratches_M8* a, int paramN)
   {
-    var value = 0.0;
-
-    return value;
+    return 0.0;
   }
 
   internal static unsafe int strcpy_s(Buffer200* _Dest, sbyte* _Source)
   {
-    var result = strcpy_s((sbyte*) _Dest, 200u, _Source);
-
-    return result;
+    return strcpy_s((sbyte*) _Dest, 200u, _Source);
   }
 
   internal static unsafe int strcpy_s(Buffer100* _Dest, sbyte* _Source)
   {
-    var result = strcpy_s((sbyte*) _Dest, 100u, _Source);
-
-    return result;
+    return strcpy_s((sbyte*) _Dest, 100u, _Source);
   }
 
   internal static unsafe int strcat_s(Buffer100* _Dest, sbyte* _Source)
   {
-    var result = strcat_s((sbyte*) _Dest, 100u, _Source);
-
-    return result;
+    return strcat_s((sbyte*) _Dest, 100u, _Source);
   }
 
   internal static unsafe int strcpy_s(Buffer30* _Dest, sbyte* _Source)
   {
-    var result = strcpy_s((sbyte*) _Dest, 30u, _Source);
-
-    return result;
+    return strcpy_s((sbyte*) _Dest, 30u, _Source);
   }
 
   internal static unsafe int strcpy_s(Buffer80* _Dest, sbyte* _Source)
   {
-    var result = strcpy_s((sbyte*) _Dest, 80u, _Source);
-
-    return result;
+    return strcpy_s((sbyte*) _Dest, 80u, _Source);
   }
 
   internal static unsafe FocusAnalysis* InitFocusAnalysis(FocusAnalysis* a)
@@ -168,9 +150,7 @@ unsafe partial class Module1
 
     cvCopy(src, src_cam_m, null);
 
-    var result = MeasureFocus(a);
-
-    return result;
+    return MeasureFocus(a);
   }
 
   internal static unsafe FocusDB* InitFocusDB(FocusDB* a)
@@ -247,82 +227,66 @@ unsafe partial class Module1
 
   internal static unsafe int GetNoFocusOffset(FocusLList* a)
   {
-    var result = 0;
-
-    return result;
+    return 0;
   }
 
   internal static unsafe int GetSingleFocusOffset(FocusLList* a)
   {
-    var threshold = 0;
-    var nOffsetSide = 0;
+    var offset = 0;
+    var nOffsetSide = GetEdgeSide(a, 0);
 
-    nOffsetSide = GetEdgeSide(a, 0);
-
-    var returnVal = 0;
     // A side of -1 moves focus by +20 and a side of 1 by -20; any other non-zero side gives 0, and
     // side 0 gives 10.
     if (nOffsetSide != 0)
     {
-      if (nOffsetSide == (0 - 1))
+      if (nOffsetSide == -1)
       {
-        returnVal = 20;
-        threshold = returnVal;
+        offset = 20;
       }
       else
       if (nOffsetSide == 1)
       {
-        returnVal = 0 - 20;
-        threshold = returnVal;
+        offset = -20;
       }
       else
       {
-        returnVal = 0;
-        threshold = returnVal;
+        offset = 0;
       }
     }
     else
     {
-      returnVal = 10;
-      threshold = returnVal;
+      offset = 10;
     }
-    return threshold;
+    return offset;
   }
 
   internal static unsafe int GetPairFocusOffset(FocusLList* a)
   {
-    var threshold = 0;
-    var nOffsetSide = 0;
-
+    var offset = 0;
     // Same mapping as the single case, but judged from the second edge.
-    nOffsetSide = GetEdgeSide(a, 1);
+    var nOffsetSide = GetEdgeSide(a, 1);
 
-    var returnVal = 0;
     if (nOffsetSide != 0)
     {
-      if (nOffsetSide == (0 - 1))
+      if (nOffsetSide == -1)
       {
-        returnVal = 20;
-        threshold = returnVal;
+        offset = 20;
       }
       else
       if (nOffsetSide == 1)
       {
-        returnVal = 0 - 20;
-        threshold = returnVal;
+        offset = -20;
       }
       else
       {
-        returnVal = 0;
-        threshold = returnVal;
+        offset = 0;
       }
     }
     else
     {
-      returnVal = 10;
-      threshold = returnVal;
+      offset = 10;
     }
-    return threshold;
+    return offset;
   }
 
   internal static unsafe int GetPeakFocusOffset(FocusLList* a, int ipeak)
@@ -337,11 +301,11 @@ unsafe partial class Module1
     // with it.
     if (iPeakLeft < 0)
     {
-      iPeakLeft = 0 - 1;
+      iPeakLeft = -1;
     }
     if (iPeakRight >= a->eCount)
     {
-      iPeakRight = 0 - 1;
+      iPeakRight = -1;
     }
 
     var ofocusValue = 0;
@@ -407,7 +371,7 @@ unsafe partial class Module1
     var di = 1;
     if (iSrc < iDest)
     {
-      di = 0 - 1;
+      di = -1;
       iSrc = iSrc + (cnt - 1);
       iDest = iDest + (cnt - 1);
     }
@@ -498,9 +462,7 @@ unsafe partial class Module1
 
   internal static double abs(double _X)
   {
-    var value = fabs(_X);
-
-    return value;
+    return fabs(_X);
   }
 
   internal static unsafe void setCapturePros(CvCapture* captureX)
@@ -584,23 +546,17 @@ unsafe partial class Module1
 
   internal static unsafe int strcpy_s(Buffer50* _Dest, sbyte* _Source)
   {
-    var result = strcpy_s((sbyte*) _Dest, 50u, _Source);
-
-    return result;
+    return strcpy_s((sbyte*) _Dest, 50u, _Source);
   }
 
   internal static unsafe int strcpy_s(Buffer60* _Dest, sbyte* _Source)
   {
-    var result = strcpy_s((sbyte*) _Dest, 60u, _Source);
-
-    return result;
+    return strcpy_s((sbyte*) _Dest, 60u, _Source);
   }
 
   internal static unsafe int strcpy_s(Buffer20* _Dest, sbyte* _Source)
   {
-    var result = strcpy_s((sbyte*) _Dest, 20u, _Source);
-
-    return result;
+    return strcpy_s((sbyte*) _Dest, 20u, _Source);
   }
 
   internal static void devInit()
@@ -636,16 +592,12 @@ unsafe partial class Module1
 
   internal static unsafe int GuidEquals(_GUID* guidOne, _GUID* guidOther)
   {
-    var result = IsEqualGUID(guidOne, guidOther);
-
-    return result;
+    return IsEqualGUID(guidOne, guidOther);
   }
 
   internal static unsafe int MessageBox(HWND__* hWnd, char* lpText, char* lpCaption, UInt32 uType)
   {
-    var result = MessageBoxW(hWnd, lpText, lpCaption, uType);
-
-    return result;
+    return MessageBoxW(hWnd, lpText, lpCaption, uType);
   }
 
   internal static unsafe int StringCchVPrintfW(char* pszDest, UInt32 cchDest, char* pszFormat, sbyte* argList)
@@ -675,7 +627,7 @@ unsafe partial class Module1
     }
     if (cchMax == 0)
     {
-      hr = (0 - 2147024809);
+      hr = -2147024809;
     }
     if (pcchLength != null)
     {
@@ -698,7 +650,7 @@ unsafe partial class Module1
     // A zero size or a size above cchMax is rejected before any length scan.
     if ((cchDest == 0) || (cchDest > cchMax))
     {
-      hr = (0 - 2147024809);
+      hr = -2147024809;
     }
     if (pcchDestLength != null)
     {
@@ -719,8 +671,6 @@ unsafe partial class Module1
     UInt32 cch;
     var hr = 0;
     UInt32 cchNewDestLength = 0;
-
-    cchNewDestLength = 0;
     // One character is reserved for the terminator, because _vsnwprintf does not write one when
     // the output fills the buffer.
     cch = (cchDest - 1);
@@ -735,7 +685,7 @@ unsafe partial class Module1
 
       *pszDest = '\0';
       cchNewDestLength = cch;
-      hr = (0 - 2147024774);
+      hr = -2147024774;
     }
     else
     if (length == cch)
@@ -758,16 +708,12 @@ unsafe partial class Module1
 
   internal static unsafe UInt32 SampleGrabberAddRef(SampleGrabberCallback* a)
   {
-    UInt32 value = 1;
-
-    return value;
+    return 1;
   }
 
   internal static unsafe UInt32 SampleGrabberRelease(SampleGrabberCallback* a)
   {
-    UInt32 value = 2;
-
-    return value;
+    return 2;
   }
 
   internal static unsafe int SampleGrabberBufferCB(SampleGrabberCallback* a, double Time, byte* pBuffer, int BufferLen)
@@ -792,9 +738,7 @@ unsafe partial class Module1
 
   internal static unsafe int strcat_s(Buffer4000* _Dest, sbyte* _Source)
   {
-    var result = strcat_s((sbyte*) _Dest, 4000u, _Source);
-
-    return result;
+    return strcat_s((sbyte*) _Dest, 4000u, _Source);
   }
 
   internal static unsafe Ln_Defect_Type* InitLnDefectType(Ln_Defect_Type* a)
@@ -1024,9 +968,7 @@ unsafe partial class Module1
 
   internal static unsafe bool ln_valid_dark_line(LnLine line, int ln_threshold)
   {
-    double ln_dark_ness_thresh;
-
-    ln_dark_ness_thresh = 0.7;
+    double ln_dark_ness_thresh = 0.7;
 
     if (ln_dark_score(line, ln_threshold) > ln_dark_ness_thresh)
     {
@@ -1040,9 +982,7 @@ unsafe partial class Module1
 
   internal static unsafe bool ln_valid_bright_bkg(LnLine line, int ln_threshold)
   {
-    double ln_dark_ness_thresh;
-
-    ln_dark_ness_thresh = 0.65;
+    double ln_dark_ness_thresh = 0.65;
 
     if (ln_dark_score(line, ln_threshold) < (1 - ln_dark_ness_thresh))
     {
@@ -1094,7 +1034,7 @@ unsafe partial class Module1
   {
     int i;
     var width = 0;
-    var begin_scan = 0 - 2;
+    var begin_scan = -2;
 
     // ln_bins is indexed from -2·dir up to ln_width_max·dir, so the caller must point it into the
     // middle of an array that covers both sides.
@@ -1145,7 +1085,7 @@ unsafe partial class Module1
   {
     int i;
     var width = 0;
-    var begin_scan = 0 - 2;
+    var begin_scan = -2;
 
     for (i = begin_scan; i <= ln_width_max && ln_bins[i * dir[0]] < 1; i = i + 1)
     {
@@ -1271,9 +1211,7 @@ unsafe partial class Module1
 
   internal static byte ln_at_cladding(LnLine line)
   {
-    byte value = 0;
-
-    return value;
+    return 0;
   }
 
   internal static void Ln_Init()
@@ -1306,9 +1244,7 @@ unsafe partial class Module1
 
   internal static float fabs(float _X)
   {
-    var value = fabsf(_X);
-
-    return value;
+    return fabsf(_X);
   }
 
   internal static unsafe std._Aux_cont* InitAuxCont(std._Aux_cont* a, std._Container_base_aux* _Pcont)
@@ -1320,9 +1256,7 @@ unsafe partial class Module1
 
   internal static unsafe std._Container_base_aux* GetAuxContainer(std._Aux_cont* a)
   {
-    var value = a->_Mycont;
-
-    return value;
+    return a->_Mycont;
   }
 
   internal static unsafe std._Container_base_aux* InitContainerAux(std._Container_base_aux* a)
