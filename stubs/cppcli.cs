@@ -5,16 +5,12 @@ using System;
 using System.Runtime.InteropServices;
 using System.Threading;
 
-namespace App
+namespace CrtImplementationDetails
 {
 	internal class Progress
 	{
 		internal enum State { Uninitialized, Started, Finished }
 	}
-}
-
-namespace CrtImplementationDetails
-{
 	[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct LanguageSupport { }
 	internal class ThisModule { }
 }
@@ -53,7 +49,7 @@ internal unsafe partial class Module1
 		_initatexit_m();
 		_initatexit_app_domain();
 		ReportRegistrationFailure(self);
-		ProgressCount = 1;
+		ExitCounter = 1;
 		NativeExitPending = true;
 	}
 

@@ -74,37 +74,37 @@ using System.Runtime.ConstrainedExecution;
 
         internal static void ResetExitCounter()
         {
-            ProgressCount = 0;
+            ExitCounter = 0;
         }
 
         internal static void ResetExitGuard()
         {
-            ProgressIndex = 0;
+            ExitGuard = 0;
         }
 
         internal static void ResetStartupFlag()
         {
-            IsProgressActive = false;
+            StartupFlag = false;
         }
 
         internal static void ResetMainProgressState()
         {
-            CurrentProgressState = App.Progress.State.Uninitialized;
+            MainProgressState = CrtImplementationDetails.Progress.State.Uninitialized;
         }
 
         internal static void ResetUnloadProgressState()
         {
-            PreviousProgressState = App.Progress.State.Uninitialized;
+            UnloadProgressState = CrtImplementationDetails.Progress.State.Uninitialized;
         }
 
         internal static void ResetLoadProgressState()
         {
-            NextProgressState = App.Progress.State.Uninitialized;
+            LoadProgressState = CrtImplementationDetails.Progress.State.Uninitialized;
         }
 
         internal static void ResetRegisterProgressState()
         {
-            LastProgressState = App.Progress.State.Uninitialized;
+            RegisterProgressState = CrtImplementationDetails.Progress.State.Uninitialized;
         }
 
         internal static void ReportInitFailure(CrtImplementationDetails.LanguageSupport* self)
@@ -146,9 +146,9 @@ using System.Runtime.ConstrainedExecution;
         [PrePrepareMethod]
         internal static void OnAppDomainUnload(object source, EventArgs arguments)
         {
-            // ProgressIndex acts as a once-only gate, so repeated unload events run the exit
-            // callback at most once, and only after ProgressCount has been set.
-            if (ProgressCount != 0 && Interlocked.Exchange(ref ProgressIndex, 1) == 0)
+            // ExitGuard acts as a once-only gate, so repeated unload events run the exit
+            // callback at most once, and only after ExitCounter has been set.
+            if (ExitCounter != 0 && Interlocked.Exchange(ref ExitGuard, 1) == 0)
             {
                 // The last module to leave is the one that brings the shared count
                 // LoadedModuleCount down to zero, and only that one runs the native shutdown.

@@ -3,11 +3,11 @@ internal partial class Module1
     /// <summary>
     /// Shared process-wide; counts start at zero and the flag false until set.
     /// </summary>
-    internal static int ProgressCount;
-    internal static App.Progress.State CurrentProgressState;
-    internal static bool IsProgressActive;
-    internal static App.Progress.State PreviousProgressState;
-    internal static int ProgressIndex;
-    internal static App.Progress.State NextProgressState;
-    internal static App.Progress.State LastProgressState;
+    internal static int ExitCounter;
+    internal static CrtImplementationDetails.Progress.State MainProgressState;
+    internal static bool StartupFlag;
+    internal static CrtImplementationDetails.Progress.State UnloadProgressState;
+    internal static int ExitGuard;
+    internal static CrtImplementationDetails.Progress.State LoadProgressState;
+    internal static CrtImplementationDetails.Progress.State RegisterProgressState;
 }
