@@ -199,7 +199,7 @@ internal partial class Module1
 
 	internal unsafe static void DisposeSysConfig(Sys_Cnfg* self)
 	{
-		ReleaseOfstream((basic_ofstream*)((nint)self + 20));
+		ReleaseOfstream(&self->file);
 	}
 
 	internal unsafe static int BoolToInt(Sys_Cnfg* self, [MarshalAs(UnmanagedType.U1)] bool NN)
@@ -209,7 +209,7 @@ internal partial class Module1
 
 	internal unsafe static void FreeSysConfigBuffer(Sys_Cnfg* self)
 	{
-		ReleaseOstream((basic_ostream*)((nint)self + 20));
+		ReleaseOstream((basic_ostream*)&self->file);
 	}
 
 	internal unsafe static int GetScopeProfileCount(Scope_Profile* self, int w, int h, sbyte* suffix)

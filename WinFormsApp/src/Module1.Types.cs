@@ -34,7 +34,7 @@ internal unsafe struct Scope_Profile
 	public fixed int geometry[7];
 }
 
-/// <summary>The system configuration; its output file handle sits at 20.</summary>
+/// <summary>The system configuration; its output file stream sits at 20.</summary>
 [StructLayout(LayoutKind.Explicit, Size = 3228)]
 internal unsafe struct Sys_Cnfg
 {
