@@ -68,7 +68,7 @@ namespace WinFormsApp
             this.but_getList = new Button();
             this.but_save = new Button();
             this.but_load = new Button();
-            base.SuspendLayout();
+            this.SuspendLayout();
             this.but_ChkSel.Anchor = (AnchorStyles.Bottom | AnchorStyles.Left);
             this.but_ChkSel.Location = new Point(81, 100);
             this.but_ChkSel.Name = "but_ChkSel";
@@ -166,19 +166,19 @@ namespace WinFormsApp
             this.but_load.Text = "Load";
             this.but_load.UseVisualStyleBackColor = true;
             this.but_load.Click += new EventHandler(this.but_load_Click);
-            base.AutoScaleDimensions = new SizeF(96f, 96f);
-            base.AutoScaleMode = AutoScaleMode.Dpi;
-            base.ClientSize = new Size(614, 129);
-            base.Controls.Add(this.lv_focus);
-            base.Controls.Add(this.but_getList);
-            base.Controls.Add(this.but_load);
-            base.Controls.Add(this.but_save);
-            base.Controls.Add(this.but_ChkAll);
-            base.Controls.Add(this.but_ChkSel);
-            base.Name = "Focus_Check";
+            this.AutoScaleDimensions = new SizeF(96f, 96f);
+            this.AutoScaleMode = AutoScaleMode.Dpi;
+            this.ClientSize = new Size(614, 129);
+            this.Controls.Add(this.lv_focus);
+            this.Controls.Add(this.but_getList);
+            this.Controls.Add(this.but_load);
+            this.Controls.Add(this.but_save);
+            this.Controls.Add(this.but_ChkAll);
+            this.Controls.Add(this.but_ChkSel);
+            this.Name = "Focus_Check";
             this.Text = "Focus_Check";
-            base.TopMost = true;
-            base.ResumeLayout(false);
+            this.TopMost = true;
+            this.ResumeLayout(false);
         }
         /// <summary>
         /// init runs again before refresh so the list is rebuilt from scratch rather than appended

@@ -59,7 +59,7 @@ namespace WinFormsApp
 			this.but_cancel = new Button();
 			this.groupBox1.SuspendLayout();
 			this.groupBox2.SuspendLayout();
-			base.SuspendLayout();
+			this.SuspendLayout();
 			// 
 			// groupBox1
 			// 
@@ -188,13 +188,13 @@ namespace WinFormsApp
 			this.Icon = ((Icon)(resources.GetObject("$this.Icon")));
 			this.Name = "Form_FiberID";
 			this.Text = "Fiber ID Barcode Setup";
-			base.Load += new EventHandler(this.Form_FiberID_Load);
+			this.Load += new EventHandler(this.Form_FiberID_Load);
 			this.groupBox1.ResumeLayout(false);
 			this.groupBox1.PerformLayout();
 			this.groupBox2.ResumeLayout(false);
 			this.groupBox2.PerformLayout();
-			base.ResumeLayout(false);
-			base.PerformLayout();
+			this.ResumeLayout(false);
+			this.PerformLayout();
 		}
 
 		private void but_cancel_Click(object sender, EventArgs e)
