@@ -65,7 +65,7 @@ namespace WinFormsApp
                                               /* negative number = play backwards */
         bool TO_ELONGATE = false;
 
-        void fft()
+        void DisposeComponents()
         {
             if (components != null)
             {
@@ -882,15 +882,15 @@ namespace WinFormsApp
         }
 
         /// <summary>
-        /// With disposing true, fft disposes the components container, which holds timer1, timer2
-        /// and imageList1. The finally block calls base.Dispose even if that throws.
+        /// With disposing true, DisposeComponents disposes the components container, which holds
+        /// timer1, timer2 and imageList1. The finally block calls base.Dispose even if that throws.
         /// </summary>
         protected override void Dispose(bool disposing)
         {
             if (disposing)
                 try
                 {
-                    fft();
+                    DisposeComponents();
                 }
                 finally
                 {
